@@ -5,8 +5,6 @@ using System.Linq;
 using Gamelogic;
 using Gamelogic.Grids;
 using UnityEngine;
-using UnityEngine.Events;
-using UnityEngine.Rendering;
 using UnityEngine.UI;
 
 public partial class Character : MonoBehaviour {

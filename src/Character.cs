@@ -1020,3 +1020,22 @@ public partial class Character : MonoBehaviour
 		LeanTween.alpha(demonWarriorArrowKniveBody, 0f, 0.3f).setDelay(0.3f);
 	}
 }
+
+/// <summary>
+/// typeOfCharacter codes compared by name: the archer and the three bosses, in order.
+/// </summary>
+public static class Enemies
+{
+	public const int Archer = 2;
+	public const int HarpyBoss = 6;
+	public const int DemonMasterslnvoked = 7;
+	public const int DemonMasterTheSpeller = 8;
+}
+
+/// <summary>
+/// typeOfCharacter code of the training dummy.
+/// </summary>
+public static class TypeOfCharacter
+{
+	public const int Dummy = 9;
+}

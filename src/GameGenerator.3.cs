@@ -4,11 +4,9 @@ using System.Collections.Generic;
 using Gamelogic.Grids;
 using Gamelogic;
 using UnityEngine;
-using Vectrosity;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using HedgehogTeam.EasyTouch;
-using EasyMobile;
 
 public partial class GameGenerator : GridBehaviour<FlatHexPoint> {
 

@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using Gamelogic.Grids;
+using Gamelogic;
 using UnityEngine;
 
 using System.Linq;
@@ -8,9 +9,6 @@ using System;
 using TMPro;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using SmartLocalization;
-using Spine;
-using Spine.Unity;
 
 public partial class GameGenerator : GridBehaviour<FlatHexPoint> 
 {

@@ -603,6 +603,59 @@ public partial class GameGenerator : GridBehaviour<FlatHexPoint>
     }
 
     /// <summary>
+    /// The 27 offsets of UpdatePlayerRangedWarlockListPoints with every step reversed: from a cell
+    /// that has the player in range, these reach back to the player.
+    /// </summary>
+    private static readonly FlatHexPoint[] WarlockRangeOffsets = {
+        FlatHexPoint.North + FlatHexPoint.North,
+        FlatHexPoint.North + FlatHexPoint.North + FlatHexPoint.North + FlatHexPoint.NorthEast,
+        FlatHexPoint.North + FlatHexPoint.North + FlatHexPoint.North + FlatHexPoint.NorthWest,
+        FlatHexPoint.North + FlatHexPoint.North + FlatHexPoint.NorthWest + FlatHexPoint.NorthWest + FlatHexPoint.NorthWest,
+        FlatHexPoint.North + FlatHexPoint.North + FlatHexPoint.NorthEast + FlatHexPoint.NorthEast + FlatHexPoint.NorthEast,
+        FlatHexPoint.North + FlatHexPoint.NorthEast + FlatHexPoint.NorthEast,
+        FlatHexPoint.North + FlatHexPoint.NorthWest + FlatHexPoint.NorthWest,
+        FlatHexPoint.NorthWest,
+        FlatHexPoint.NorthWest + FlatHexPoint.NorthWest + FlatHexPoint.NorthWest + FlatHexPoint.NorthWest,
+        FlatHexPoint.NorthEast,
+        FlatHexPoint.NorthEast + FlatHexPoint.NorthEast + FlatHexPoint.NorthEast + FlatHexPoint.NorthEast,
+        FlatHexPoint.NorthWest + FlatHexPoint.NorthWest + FlatHexPoint.NorthWest + FlatHexPoint.NorthWest + FlatHexPoint.South + FlatHexPoint.SouthWest,
+        FlatHexPoint.NorthWest + FlatHexPoint.NorthWest + FlatHexPoint.NorthWest + FlatHexPoint.NorthWest + FlatHexPoint.South + FlatHexPoint.SouthEast,
+        FlatHexPoint.NorthEast + FlatHexPoint.NorthEast + FlatHexPoint.NorthEast + FlatHexPoint.NorthEast + FlatHexPoint.South + FlatHexPoint.SouthWest,
+        FlatHexPoint.NorthEast + FlatHexPoint.NorthEast + FlatHexPoint.NorthEast + FlatHexPoint.NorthEast + FlatHexPoint.South + FlatHexPoint.SouthEast,
+        FlatHexPoint.SouthEast + FlatHexPoint.SouthEast,
+        FlatHexPoint.SouthEast + FlatHexPoint.SouthEast + FlatHexPoint.SouthEast + FlatHexPoint.South,
+        FlatHexPoint.SouthEast + FlatHexPoint.SouthEast + FlatHexPoint.SouthEast + FlatHexPoint.NorthEast,
+        FlatHexPoint.SouthWest + FlatHexPoint.SouthWest,
+        FlatHexPoint.SouthWest + FlatHexPoint.SouthWest + FlatHexPoint.SouthWest + FlatHexPoint.South,
+        FlatHexPoint.SouthWest + FlatHexPoint.SouthWest + FlatHexPoint.SouthWest + FlatHexPoint.NorthWest,
+        FlatHexPoint.South,
+        FlatHexPoint.South + FlatHexPoint.South + FlatHexPoint.SouthWest,
+        FlatHexPoint.South + FlatHexPoint.South + FlatHexPoint.SouthEast,
+        FlatHexPoint.South + FlatHexPoint.South + FlatHexPoint.South + FlatHexPoint.South,
+        FlatHexPoint.South + FlatHexPoint.South + FlatHexPoint.South + FlatHexPoint.South + FlatHexPoint.NorthEast + FlatHexPoint.SouthEast,
+        FlatHexPoint.South + FlatHexPoint.South + FlatHexPoint.South + FlatHexPoint.South + FlatHexPoint.NorthWest + FlatHexPoint.SouthWest
+    };
+
+    /// <summary>
+    /// Rebuilds PointsInWarlockRange, the cells that a witch on thisCharacter's cell reaches with
+    /// its magic, with the same tests as the player's list: on the grid, not lava, no spawned enemy.
+    /// </summary>
+    public void UpdatePointsInWarlockRange(GameObject thisCharacter)
+    {
+        PointsInWarlockRange.Clear();
+        FlatHexPoint origin = thisCharacter.GetComponent<Character>().currentPositionCell;
+
+        foreach (FlatHexPoint offset in WarlockRangeOffsets)
+        {
+            FlatHexPoint point = origin + offset;
+            if (GetGrid().Contains(point) && !GetGrid()[point].GetComponent<WalkableNodeCell>().isLava && !HasEnemyInPointAndSpawned(point))
+            {
+                PointsInWarlockRange.Add(point);
+            }
+        }
+    }
+
+    /// <summary>
     /// Collects the cells two to four steps away that are walkable and not lava. Occupied cells are
     /// kept, so cells holding characters stay in range.
     /// </summary>

@@ -7,28 +7,29 @@ public partial class GameGenerator : GridBehaviour<FlatHexPoint>
 {
 	
 	/// <summary>
-	/// Cost is the hex distance between the two cells, so longer steps cost more.
+	/// The hex distance between the two cells: AStar takes it as the heuristic estimate.
 	/// </summary>
-	private static float CusteAcumulado(FlatHexPoint p, FlatHexPoint q)
+	private static float PointCost(FlatHexPoint p, FlatHexPoint q)
     {
 		return p.DistanceFrom(q);
 	}
 	/// <summary>
-	/// Every step costs one regardless of the cells, so only the number of steps counts.
+	/// Every step costs one regardless of the cells, so only the number of steps counts: AStar
+	/// takes it as the cost between neighbours.
 	/// </summary>
-	private static float CusteAleatorio(FlatHexPoint p, FlatHexPoint q)
+	private static float AlwaysHeuristic(FlatHexPoint p, FlatHexPoint q)
     {
 		return 1f;
 	}
    	/// <summary>
-   	/// Same distance rule as CusteAcumulado.
+   	/// Same distance rule as PointCost.
    	/// </summary>
    	private static float CusteAcumuladoDois(FlatHexPoint p, FlatHexPoint q)
     {
 		return p.DistanceFrom(q);
 	}
 	/// <summary>
-	/// Same flat cost of one as CusteAleatorio.
+	/// Same flat cost of one as AlwaysHeuristic.
 	/// </summary>
 	private static float CusteAleatorioDois(FlatHexPoint p, FlatHexPoint q)
     {

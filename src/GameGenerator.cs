@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Gamelogic.Grids;
+using Gamelogic;
 using System.Linq;
 using HedgehogTeam.EasyTouch;
 using TMPro;

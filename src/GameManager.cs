@@ -682,4 +682,20 @@ public partial class GameManager : MonoBehaviour {
 		clickNormalAudio.Play();
 		TranslateGame(languageToSet);
 	}
+
+	/// <summary>
+	/// 0, 1 or 2 sets the language (0 English, 1 Portuguese, 2 Spanish) and saves it; -1 takes the
+	/// saved language when there is one, else keeps English. The texts follow it the next time
+	/// they are shown.
+	/// </summary>
+	private void TranslateGame(int languageToSet) {
+		if (languageToSet == -1) {
+			if (ES2.Exists("main.txt?tag=language")) {
+				language = ES2.Load<int>("main.txt?tag=language");
+			}
+		} else {
+			language = languageToSet;
+			ES2.Save(language, "main.txt?tag=language");
+		}
+	}
 }
