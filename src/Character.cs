@@ -697,7 +697,7 @@ public partial class Character : MonoBehaviour
 
 				if (typeOfDamage == 6)
 				{
-					SetDemonExplosionDeath(0);
+					SetDemonExplosionDeath(1);
 				}
 
 			}

@@ -320,7 +320,7 @@ public partial class GameGenerator : GridBehaviour<FlatHexPoint>
 				{
 
 					EnableObjectWithImage(grid[neighbour].gameObject, objectType);
-					ExpandTileRamifications(neighbour, numberOfRamifications--, objectType);
+					ExpandTileRamifications(neighbour, numberOfRamifications - 1, objectType);
 				}
 			}
 		}
@@ -336,7 +336,7 @@ public partial class GameGenerator : GridBehaviour<FlatHexPoint>
 				if (UnityEngine.Random.Range(0, 7) == 0 && PointNotInExclusiveListForBossLevel(neighbour))
 				{
 					EnableObjectWithImage(grid[neighbour].gameObject, objectType);
-					ExpandTileRamificationsBossLevel(neighbour, numberOfRamifications--, objectType);
+					ExpandTileRamificationsBossLevel(neighbour, numberOfRamifications - 1, objectType);
 				}
 			}
 		}

@@ -105,7 +105,7 @@ public partial class GameGenerator : GridBehaviour<FlatHexPoint>
     private void MoveNPCWarlock(GameObject thisNPC)
     {
         bool hasFoundTarget = false;
-        if (PlayerRangedListPoint.Count != 0)
+        if (PlayerRangedWarlockListPoint.Count != 0)
         {
             FlatHexPoint playerPoint = GetPlayerNearestRangedWarlockPoint(thisNPC);
             if (IsCellAccessible(grid[playerPoint]))

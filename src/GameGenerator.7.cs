@@ -473,12 +473,14 @@ public partial class GameGenerator : GridBehaviour<FlatHexPoint>
 
     /// <summary>
     /// Starts the countdown from 120. The coroutine is started by its string name so that
-    /// StopCoroutine("StartCountingDown") in StopCounting can find it.
+    /// StopCoroutine("StartCountingDown") in StopCounting can find it; a chain already running is
+    /// stopped first, so one runs at a time.
     /// </summary>
     public void StartCountingDungeonTime(){
         currentDungeonTime = 120;
         canStartCountingDown = true;
 
+        StopCoroutine ("StartCountingDown");
         StartCoroutine ("StartCountingDown");
     }
 
@@ -489,6 +491,7 @@ public partial class GameGenerator : GridBehaviour<FlatHexPoint>
         currentDungeonTime = fromValue;
         canStartCountingDown = true;
 
+        StopCoroutine ("StartCountingDown");
         StartCoroutine ("StartCountingDown");
     }
 

@@ -552,6 +552,7 @@ public partial class GameManager : MonoBehaviour
         tutknivesHits = 0;
         tutholyGrenadesUse = 0;
         tutstunGrenadesUse = 0;
+        tutjump = 0;
 
         // Resets the stage 1 check marks, so a repeated tutorial shows them unchecked.
         Tutorial1FrontalAttacksLeft.transform.GetChild(0).GetComponent<Image>().sprite = CheckMarkSprites[0];

@@ -154,13 +154,6 @@ public partial class GameManager : MonoBehaviour {
         UnSelectAnyButton();
         LeanTween.alpha(RetryFader.GetComponent<RectTransform>(), 1, 0.5f).setEase(LeanTweenType.easeInOutCirc);
         
-        // Run scores and dungeon time go to main.txt here, separately from the dungeon state that
-        // SaveGame writes to game.txt.
-        ES2.Save(Player1.GetComponent<Character>().GetCurrentBeingHitScore(), "main.txt?tag=currentBeingHitScore");
-        ES2.Save(Player1.GetComponent<Character>().GetCurrentNumberOfMovesScore(), "main.txt?tag=currentNumberOfMovesScore");
-        ES2.Save(gameGenerator.GetDungeonTimeCounter(), "main.txt?tag=currentDungeonTime");
-        ES2.Save(currentScore, "main.txt?tag=currentScore");
-        
         // The coroutine is started by name, so renaming SavingAndQuit requires changing this
         // string too.
         StartCoroutine("SavingAndQuit");
@@ -213,11 +206,16 @@ public partial class GameManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// The hasSavedGame flag lives in main.txt, while the dungeon run itself lives in game.txt.
+    /// The hasSavedGame flag, the run scores and the dungeon time live in main.txt, while the
+    /// dungeon run itself lives in game.txt.
     /// </summary>
     private void SaveGame()
     {
         ES2.Save(true, "main.txt?tag=hasSavedGame");
+        ES2.Save(Player1.GetComponent<Character>().GetCurrentBeingHitScore(), "main.txt?tag=currentBeingHitScore");
+        ES2.Save(Player1.GetComponent<Character>().GetCurrentNumberOfMovesScore(), "main.txt?tag=currentNumberOfMovesScore");
+        ES2.Save(gameGenerator.GetDungeonTimeCounter(), "main.txt?tag=currentDungeonTime");
+        ES2.Save(currentScore, "main.txt?tag=currentScore");
         // Turns Continue on and sets its label to the grey 188/255 used for an enabled button.
         ButtonContinue.GetComponent<Button>().interactable=true;
         ButtonContinue.transform.GetChild(0).GetComponent<Text>().color = new Color(188.0f / 255f, 188.0f / 255f, 188.0f / 255f, 1f);

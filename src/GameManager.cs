@@ -653,6 +653,11 @@ public partial class GameManager : MonoBehaviour {
 			SetMusicWithValue(value);
 		}
 
+		// Fullscreen is seeded as true, matching Screen.fullScreen = true above.
+		if (!ES2.Exists("main.txt?tag=isFullscreen")) {
+			ES2.Save(true, "main.txt?tag=isFullscreen");
+		}
+
 		// Best scores are only seeded here and are never loaded into bestScore1..3 in this method.
 		// Those fields stay 0 until SetBestScore1..3 is called.
 		if (!ES2.Exists("main.txt?tag=score1")) {
