@@ -539,6 +539,7 @@ public partial class GameManager : MonoBehaviour {
                 if (iconsShow[i] .Equals(0)){
                     iconsShow[i] = iconNumber;
                     if(iconNumber == 1){
+                        MagicShieldCooldownShow.SetActive(true);
                         // Slot i sits at x = -320 + 80·i, y = 148. For example, slot 3 is at x =
                         // -80 and slot 5 is at x = 80. Only slots 0–5 have positions.
                         if(i==0) MagicShieldCooldownShow.GetComponent<RectTransform>().anchoredPosition = new Vector2(-320, 148);
