@@ -577,10 +577,12 @@ public partial class Character : MonoBehaviour {
         }
 
         // A jump kill hits an enemy standing on the landing cell itself. Each kill adds to the
-        // persisted ninja counter, and unlocks fire at 20 and at 80.
+        // persisted ninja counter, and unlocks fire at 20 and at 80. The dying enemy frees its
+        // cell, which is the hero's now, so the cell is marked occupied again.
         if (isPlayer && gameManager.HasJumpKill()) {
             if (gameGenerator.HasEnemyInPointAndSpawned(point)) {
                 gameGenerator.ReturnEnemyNPCinPoint(point).GetComponent<Character>().GetHitFrom(gameObject, 1, 1);
+                cell.GetComponent<WalkableNodeCell>().isOcupied = true;
                 
                 //ninja kills stuff
                 gameManager.ninjaKills++;
