@@ -218,6 +218,19 @@ public class DungeonTests
     }
 
     [Fact]
+    public void TapsOnLavaOrAnEnemyOutOfReachDoNothingAndWalksGoRoundThemAndChests()
+    {
+        var play = Board(6, "30;1;1;True;9;0", lava: "13 21", chests: "7");
+        play.Do("tap 13", "wait 1", "tap 21", "wait 1", "tap 30", "wait 1");
+        Assert.Equal(6, PlayerCell(play));
+        Assert.Equal(100, play.Player.GetCurrentNumberOfMovesScore());
+        Assert.Equal(9, Enemy(play, 30).GetStunTimer());
+        play.Do("tap 39", "wait 1");
+        Assert.Equal(12, PlayerCell(play));
+        Assert.Equal(8, Enemy(play, 30).GetStunTimer());
+    }
+
+    [Fact]
     public void AJumpKillLeavesTheHerosCellOccupied()
     {
         // The archer on 0 has no way out but over the cell the hero lands on.
@@ -227,6 +240,62 @@ public class DungeonTests
         Assert.True(Cell(play, 1).isOcupied);
         Assert.Equal(2, Enemy(play, 0).typeOfCharacter);
         Assert.Equal(Enemy(play, 0), Enemies(play).Single());
+    }
+
+    [Fact]
+    public void SkillsWidenTheAbilities()
+    {
+        // 21 and 39 lie on the hero's northern line, 40 next to 39; all stay stunned.
+        var play = Board(6, "21;1;1;True;9;0 39;1;1;True;9;0 40;1;1;True;9;0 85;1;1;True;9;0",
+            tags: new[] { "hasKniveTraining=True", "hasUnstoppableBolt=True", "hasAngelsWings=True", "hasSmashingJump=True", "hasEndurance=True" });
+        play.Do("click PressKnives");
+        Assert.True(Cell(play, 30).gameTargetsPlayer.activeSelf);
+        Assert.False(Cell(play, 39).gameTargetsPlayer.activeSelf);
+        play.Do("click PressCrossbow", "tap 21", "wait 1.5");
+        Assert.Null(Enemy(play, 21));
+        Assert.Null(Enemy(play, 39));
+        Assert.Equal(8, Enemy(play, 40).GetStunTimer());
+
+        play.Do("click PressJump");
+        Assert.True(Cell(play, 39).gameTargetsPlayer.activeSelf);
+        Assert.False(Cell(play, 48).gameTargetsPlayer.activeSelf);
+        play.Do("tap 39", "wait 1.5");
+        Assert.Equal(39, PlayerCell(play));
+        Assert.Equal(4, Stock(play, "jumpCooldown"));
+        Assert.False(Enemy(play, 40).IsStunned());
+        Assert.Equal(3, play.Player.healthPoints);
+    }
+
+    [Fact]
+    public void AStunGrenadeHoldsAnEnemyForFourTurnsAndABossForTwo()
+    {
+        var play = Board(6, "15:1 16;6;10;False;0;0", tags: new[] { "PlayerHealth=9", "PlayerMaxHealth=9" });
+        Character warrior = Enemy(play, 15), boss = Enemy(play, 16);
+        play.Do("click PressStunGrenade", "tap 15", "wait 1.5");
+        Assert.Equal((3, 1), (warrior.GetStunTimer(), boss.GetStunTimer()));
+        play.Do("tap 5", "wait 1.5");
+        Assert.Equal((2, 0), (warrior.GetStunTimer(), boss.GetStunTimer()));
+        Assert.False(boss.IsStunned());
+        Assert.Equal(16, Index(play, boss.currentPositionCell));
+        play.Do("tap 6", "wait 2");
+        Assert.NotEqual(16, Index(play, boss.currentPositionCell));
+        play.Do("tap 5", "wait 2");
+        Assert.False(warrior.IsStunned());
+        Assert.Equal(15, Index(play, warrior.currentPositionCell));
+        play.Do("tap 6", "wait 2");
+        Assert.NotEqual(15, Index(play, warrior.currentPositionCell));
+    }
+
+    [Fact]
+    public void TheHolyShieldBlocksAnArrowAndItsBeamKillsTheArcher()
+    {
+        var play = Board(6, "5:2 85;1;1;True;9;0", tags: new[] { "hasShield=True", "hasHolyShield=True" });
+        Character archer = Enemy(play, 5);
+        play.Do("tap 7", "wait 1.5");
+        Assert.Equal(3, play.Player.healthPoints);
+        Assert.Contains("shieldBlocks=1", play.SaveFile);
+        Assert.Null(Enemy(play, 5));
+        Assert.Same(archer.demonsMeleeDeathSprites[12], archer.demonBodyPart5.GetComponent<SpriteRenderer>().sprite);
     }
 
     static void Set(object owner, string field, object value) =>
