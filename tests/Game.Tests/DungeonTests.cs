@@ -116,6 +116,7 @@ public class DungeonTests
         play.Do("click PressStunGrenade");
         Assert.True(Cell(play, 15).gameTargetsPlayer.activeSelf);
         Assert.False(Cell(play, 7).gameTargetsPlayer.activeSelf);
+        Assert.Contains("15:E1:1+", play.Screen());
         play.Do("tap 15", "wait 1.5");
         Assert.True(Enemy(play, 15).IsStunned() && Enemy(play, 16).IsStunned());
         Assert.Equal(0, Stock(play, "numberOfGrenadesStun"));
