@@ -143,7 +143,7 @@ public class Commands
         FlatHexGrid<SpriteCell> grid = generator.GetGrid();
         var player = manager.Player1.GetComponent<Character>();
         output.WriteLine($"== board: dungeon {manager.GetDungeonChoosen()} level {manager.GetCurrentDungeonLevel()} | HP {player.healthPoints}/{player.maxHealthPoints} XP {Private(manager, "currentExperiencePoints")} score {manager.GetCurrentScore()} time {generator.GetDungeonTimeCounter()} | bolts {Private(manager, "numberOfBolts")} knives {Private(manager, "numberOfKnives")} holy {Private(manager, "numberOfGrenadesHE")} stun {Private(manager, "numberOfGrenadesStun")} ==");
-        output.WriteLine("   P player, E<type>:<hp> enemy (s stunned), ~ lava, > entrance, X ending, C chest (c open), * pentagram");
+        output.WriteLine("   P player, E<type>:<hp> enemy (s stunned), ~ lava, > entrance, X ending, C chest (c open), * pentagram, ! in the pressed enemy's range");
         foreach (var row in grid.Select((p, i) => (p, i)).GroupBy(c => c.p.Y).OrderByDescending(r => r.Key))
         {
             var cells = row.Select(c => $"{c.i,2}:{Token(grid[c.p].GetComponent<WalkableNodeCell>(), c.p, player, generator),-6}");
@@ -165,6 +165,7 @@ public class Commands
         if (cell.isEnding) token += "X";
         if (cell.isChest) token += cell.isClose ? "C" : "c";
         if (cell.GetHasPentaOfFire() || cell.GetHasPentaOfSpawn()) token += "*";
+        if (cell.gameTargets.activeSelf) token += "!";
         return token == "" ? "." : token;
     }
 }
