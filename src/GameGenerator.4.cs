@@ -363,10 +363,10 @@ public partial class GameGenerator : GridBehaviour<FlatHexPoint>
         FlatHexPoint startingPoint = transform.GetChild(6).GetComponent<WalkableNodeCell>().myFlatHexPoint;
         FlatHexPoint finalPoint = transform.GetChild(81).GetComponent<WalkableNodeCell>().myFlatHexPoint;
 
-        // Only lava blocks this check. Walls and occupied cells are ignored, so it tests
-        // reachability of the exit through the level layout alone.
+        // Lava and closed chests block this check, as they block the player, so the exit stays
+        // reachable through the level layout.
         var path = Algorithms.AStar(grid, startingPoint, finalPoint,
-                                                        PointCost, IsCellNotlava,
+                                                        PointCost, IsCellAccessibleWithEntrance,
                                                         AlwaysHeuristic);
         if (path != null)
         {

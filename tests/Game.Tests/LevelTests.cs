@@ -12,7 +12,7 @@ using Xunit;
 /// </summary>
 public class LevelTests
 {
-    static readonly string[] NewRun =
+    internal static readonly string[] NewRun =
     {
         "wait 8", "click PressNewGame", "click PressRecommendTrainingNo", "click PressPlayNewGame", "wait 1",
         "click PressChooseLoadOutContinue", "wait 1", "click PressStartOnDungeon", "wait 2",
@@ -165,5 +165,29 @@ public class LevelTests
         Assert.Equal(new[] { 6, 10, 13, 16, 21, 23, 36, 37, 41, 42, 43, 55, 57, 63, 66, 70 }, MarkedCells());
         play.Do("press 38");
         Assert.Empty(MarkedCells());
+    }
+}
+
+public class LevelRuleTests
+{
+    static readonly System.Reflection.BindingFlags Private = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+
+    static void Set(object owner, string field, object value) => owner.GetType().GetField(field, Private).SetValue(owner, value);
+
+    [Fact]
+    public void AChestLevelKeepsAWalkablePathFromStartToEntrance()
+    {
+        var play = new Play();
+        GameGenerator generator = play.Generator;
+        Set(play.Manager, "dungeonChoosen", 1);
+        Set(play.Manager, "currentDungeonLevel", 5);
+        // This seed walls the start in with lava and the chest on cell 2.
+        UnityEngine.Random.InitState(1769);
+        generator.GenerateDungeon2AccordingToLevel();
+        Assert.Single(Enumerable.Range(0, 88), c => generator.transform.GetChild(c).GetComponent<WalkableNodeCell>().isChest);
+        var path = Algorithms.AStar(generator.GetGrid(), generator.transform.GetChild(6).GetComponent<WalkableNodeCell>().myFlatHexPoint,
+            generator.transform.GetChild(81).GetComponent<WalkableNodeCell>().myFlatHexPoint, (a, b) => 1f,
+            cell => { var c = cell.GetComponent<WalkableNodeCell>(); return c.isEntrance || (!c.isLava && !c.isChest); }, (a, b) => 1f);
+        Assert.NotNull(path);
     }
 }
