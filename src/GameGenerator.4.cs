@@ -363,7 +363,7 @@ public partial class GameGenerator : GridBehaviour<FlatHexPoint>
         FlatHexPoint startingPoint = transform.GetChild(6).GetComponent<WalkableNodeCell>().myFlatHexPoint;
         FlatHexPoint finalPoint = transform.GetChild(81).GetComponent<WalkableNodeCell>().myFlatHexPoint;
 
-        // Lava and closed chests block this check, as they block the player, so the exit stays
+        // Lava and chests block this check, as they block the player, so the exit stays
         // reachable through the level layout.
         var path = Algorithms.AStar(grid, startingPoint, finalPoint,
                                                         PointCost, IsCellAccessibleWithEntrance,

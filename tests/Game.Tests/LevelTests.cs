@@ -190,4 +190,40 @@ public class LevelRuleTests
             cell => { var c = cell.GetComponent<WalkableNodeCell>(); return c.isEntrance || (!c.isLava && !c.isChest); }, (a, b) => 1f);
         Assert.NotNull(path);
     }
+
+    [Fact]
+    public void EachSkillCostsItsPriceAndHolyShieldAndWingsNeedTheirPrerequisite()
+    {
+        var play = new Play().Do(LevelTests.NewRun);
+        GameManager manager = play.Manager;
+        int XP() => Play.Field<int>(manager, "currentExperiencePoints");
+        void Learn(int skill, int xp)
+        {
+            Set(manager, "currentExperiencePoints", xp);
+            play.Do("click SelectSkill " + skill, "click PressLearnSkill");
+        }
+        Learn(14, 3);
+        Assert.Equal(3, XP());
+        Assert.Equal("Requires Shield", manager.SkillPanelInfoText.GetComponent<Text>().text);
+        Learn(16, 3);
+        Assert.Equal(3, XP());
+        Assert.Equal("Requires Long Jump skill", manager.SkillPanelInfoText.GetComponent<Text>().text);
+
+        play.Player.healthPoints = 1;
+        for (int skill = 0; skill < 19; skill++)
+        {
+            int price = skill < 9 ? 1 : skill < 14 ? 2 : 3;
+            Learn(skill, price - 1);
+            Assert.True(price - 1 == XP(), $"skill {skill} was sold under its price");
+            Learn(skill, price);
+            Assert.True(0 == XP(), $"skill {skill} was not sold for {price} XP");
+        }
+        string screen = play.Screen();
+        Assert.Contains("HP 4/4 XP 0", screen);
+        Assert.Contains("bolts 3 knives 3 holy 1 stun 1", screen);
+        foreach (string skill in new[] { "hasChargeAttack", "hasKniveTraining", "hasLongJump", "hasSmashingJump", "hasUnstoppableBolt", "hasShield", "hasEndurance", "hasDemonSlayer", "hasHolyShield", "hasDemonKiller", "hasAngelsWings", "hasJumpKill", "hasAngelShield" })
+            Assert.True(Play.Field<bool>(manager, skill), skill);
+        Learn(6, 1);
+        Assert.Equal(1, XP());
+    }
 }
