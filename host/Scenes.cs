@@ -103,8 +103,9 @@ public static class Scenes
         generator.SpacingX = 1;
         generator.SpacingY = 1;
         Fill(manager, null, titleScreen.Contains);
-        Child(manager.WinPanel, "message", "Untagged", true); // the win panel's texts 0 and 1 come
-        Child(manager.WinPanel, "title", "Untagged", true);   // before its score texts
+        // The win panel's texts 0 and 1 (message, title) come before its score texts.
+        Child(manager.WinPanel, "message", "Untagged", true);
+        Child(manager.WinPanel, "title", "Untagged", true);
         foreach (var panel in panels)
         {
             var holder = (GameObject)typeof(GameManager).GetField(panel.Key).GetValue(manager);

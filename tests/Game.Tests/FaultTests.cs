@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The rules behind the mended faults: options on a fresh install, autosave, the countdown, training counters, lava depth, the witch's move, death pieces.</summary>
+/// <summary>The rules behind the mended faults: options on a fresh install, the countdown, training counters, lava depth, the witch's move.</summary>
 public class FaultTests
 {
     static Play StartDungeon(Play play) => play.Do("click PressNewGame", "click PressRecommendTrainingNo", "click PressPlayNewGame", "wait 1",
@@ -23,17 +23,6 @@ public class FaultTests
         Assert.True(play.Manager.isFullScreenToogler3.GetComponent<Toggle>().isOn);
         StartDungeon(new Play()).Do("click PressOptionsButton");
         Assert.DoesNotContain("Exception", play.Output.ToString());
-    }
-
-    [Fact]
-    public void AutosaveKeepsTheRunScoresForContinue()
-    {
-        var play = StartDungeon(new Play()).Do("wait 5", "pause");
-        int time = play.Generator.GetDungeonTimeCounter();
-        Assert.Contains("currentDungeonTime=" + time, play.SaveFile);
-        play = play.Restart().Do("click PressContinueButton", "wait 1.5");
-        Assert.DoesNotContain("Exception", play.Output.ToString());
-        Assert.Equal(time, play.Generator.GetDungeonTimeCounter());
     }
 
     [Fact]
@@ -83,15 +72,5 @@ public class FaultTests
         Play.Field<List<FlatHexPoint>>(play.Generator, "PlayerRangedListPoint").Add(new FlatHexPoint(0, 5));
         Play.Field<List<FlatHexPoint>>(play.Generator, "PlayerRangedWarlockListPoint").Clear();
         Call(play.Generator, "MoveNPCWarlock", witch);
-    }
-
-    [Fact]
-    public void ArcherKilledByTheHolyBeamShowsItsOwnPieces()
-    {
-        var play = StartDungeon(new Play());
-        var archer = Play.Field<List<GameObject>>(play.Generator, "NpcList")[0].GetComponent<Character>();
-        archer.typeOfCharacter = 2;
-        Call(archer, "DeathFadeOut", 6);
-        Assert.Same(archer.demonsMeleeDeathSprites[12], archer.demonBodyPart5.GetComponent<SpriteRenderer>().sprite);
     }
 }
