@@ -68,6 +68,10 @@ public class Commands
         {
             output.WriteLine($"{e.InnerException.GetType().Name}: {e.InnerException.Message}");
         }
+        catch (TargetException e)
+        {
+            output.WriteLine($"{e.GetType().Name}: {e.Message}");
+        }
     }
 
     /// <summary>Sets the Slider value or Toggle state of GameManager's field object.</summary>
@@ -88,7 +92,7 @@ public class Commands
     static object Private(object owner, string field) =>
         owner.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(owner);
 
-    /// <summary>Prints the active GameManager objects with their texts, then the board.</summary>
+    /// <summary>Prints the active GameManager objects with their texts and images, then the board.</summary>
     public void Show()
     {
         GameManager manager = Manager;
@@ -130,6 +134,7 @@ public class Commands
             {
                 string text = c is Text t ? t.text : c is TMP_Text tmp ? tmp.text : null;
                 if (!string.IsNullOrEmpty(text)) parts.Add("\"" + text.Replace("\n", " / ") + "\"");
+                if (c is Image image && image.sprite != null) parts.Add("image " + image.sprite.name);
                 if (c is Slider slider) parts.Add("slider " + slider.value.ToString(CultureInfo.InvariantCulture));
                 if (c is Toggle toggle) parts.Add("toggle " + toggle.isOn);
             }

@@ -106,6 +106,10 @@ public static class Scenes
         // The win panel's texts 0 and 1 (message, title) come before its score texts.
         Child(manager.WinPanel, "message", "Untagged", true);
         Child(manager.WinPanel, "title", "Untagged", true);
+        // The boss health holders hold the heart slots that SetBoss1Health, 2 and 3 index.
+        manager.Boss1HealthHolder.transform.GetChild(9);
+        manager.Boss2HealthHolder.transform.GetChild(13);
+        manager.Boss3HealthHolder.transform.GetChild(19);
         foreach (var panel in panels)
         {
             var holder = (GameObject)typeof(GameManager).GetField(panel.Key).GetValue(manager);

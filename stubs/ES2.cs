@@ -13,13 +13,13 @@ public class ES2
     public static bool Exists(string identifier)
     {
         Parse(identifier, out string path, out string tag);
-        return tag == null ? File.Exists(path) : Read(path).ContainsKey(tag);
+        return Read(path).ContainsKey(tag);
     }
 
     public static T Load<T>(string identifier)
     {
         Parse(identifier, out string path, out string tag);
-        if (!Read(path).TryGetValue(tag ?? "", out string value))
+        if (!Read(path).TryGetValue(tag, out string value))
         {
             throw new InvalidOperationException($"ES2: no tag '{tag}' in {path}");
         }
@@ -30,7 +30,7 @@ public class ES2
     {
         Parse(identifier, out string path, out string tag);
         Dictionary<string, string> values = Read(path);
-        values[tag ?? ""] = Convert.ToString(param, CultureInfo.InvariantCulture).Replace("\n", " ");
+        values[tag] = Convert.ToString(param, CultureInfo.InvariantCulture).Replace("\n", " ");
         Directory.CreateDirectory(Path.GetDirectoryName(path));
         File.WriteAllLines(path, values.Select(pair => pair.Key + "=" + pair.Value));
     }
@@ -38,8 +38,8 @@ public class ES2
     static void Parse(string identifier, out string path, out string tag)
     {
         int mark = identifier.IndexOf("?tag=", StringComparison.Ordinal);
-        tag = mark < 0 ? null : identifier.Substring(mark + 5);
-        path = Path.GetFullPath(Path.Combine(Application.persistentDataPath, mark < 0 ? identifier : identifier.Substring(0, mark)));
+        tag = identifier.Substring(mark + 5);
+        path = Path.GetFullPath(Path.Combine(Application.persistentDataPath, identifier.Substring(0, mark)));
     }
 
     static Dictionary<string, string> Read(string path)

@@ -112,8 +112,6 @@ namespace Gamelogic.Grids
         }
 
         public static FlatHexPoint operator +(FlatHexPoint a, FlatHexPoint b) => new FlatHexPoint(a.X + b.X, a.Y + b.Y);
-        public static bool operator ==(FlatHexPoint a, FlatHexPoint b) => a.Equals(b);
-        public static bool operator !=(FlatHexPoint a, FlatHexPoint b) => !a.Equals(b);
 
         /// <summary>The number of hex steps between the two points.</summary>
         public int DistanceFrom(FlatHexPoint other)
@@ -228,8 +226,6 @@ namespace Gamelogic.Grids
 
         public FlatHexMap(Vector2 cellDimensions)
         {
-            if (cellDimensions.x == 0 || cellDimensions.y == 0)
-                throw new ArgumentException("FlatHexMap: cell dimensions must not be zero.", nameof(cellDimensions));
             this.cellDimensions = cellDimensions;
         }
 

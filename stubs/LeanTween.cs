@@ -324,24 +324,13 @@ public class LTDescr
         return Vector3.zero;
     }
 
-    // A point along the path at f (0..1). Points given as start, control, control, end (and
-    // further control, control, end triples) make cubic Bezier curves; other counts are
-    // followed in straight lines. f = 1 is exactly the last point.
+    // A point at f (0..1) along the cubic Bezier curve of the path's four points: start,
+    // control, control, end. f = 1 is exactly the end.
     static Vector3 OnPath(Vector3[] p, float f)
     {
-        if (f >= 1f || p.Length == 1)
-            return p[p.Length - 1];
-        if (f <= 0f)
-            return p[0];
-        int step = (p.Length - 1) % 3 == 0 ? 3 : 1;
-        int segments = (p.Length - 1) / step;
-        float s = f * segments;
-        int i = Math.Min((int)s, segments - 1);
-        float u = s - i;
-        int k = i * step;
-        if (step == 1)
-            return Vector3.Lerp(p[k], p[k + 1], u);
-        float w = 1f - u;
-        return p[k] * (w * w * w) + p[k + 1] * (3f * w * w * u) + p[k + 2] * (3f * w * u * u) + p[k + 3] * (u * u * u);
+        if (f >= 1f)
+            return p[3];
+        float w = 1f - f;
+        return p[0] * (w * w * w) + p[1] * (3f * w * w * f) + p[2] * (3f * w * f * f) + p[3] * (f * f * f);
     }
 }

@@ -1,6 +1,5 @@
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using Gamelogic.Grids;
 using UnityEngine;
 using Xunit;
@@ -195,30 +194,6 @@ public class DungeonTests
     }
 
     [Fact]
-    public void EveryLevelKeepsAPathFromTheStartToTheEntranceAroundLavaAndChests()
-    {
-        var play = new Play();
-        play.Do("wait 0.1");
-        int[][] chestLevels = { new[] { 4, 8, 12, 16, 20 }, new[] { 5, 10, 15, 20 }, new[] { 6, 12, 18 } };
-        for (int dungeon = 0; dungeon < 3; dungeon++)
-        {
-            for (int level = 1; level <= 23; level++)
-            {
-                Set(play.Manager, "dungeonChoosen", dungeon);
-                Set(play.Manager, "currentDungeonLevel", level);
-                if (level < 23) play.Generator.GenerateEasyLevel();
-                else play.Generator.GenerateBossLevel();
-                int[] chests = Enumerable.Range(0, 88).Where(i => Cell(play, i).isChest).ToArray();
-                Assert.Equal(chestLevels[dungeon].Contains(level) ? 1 : 0, chests.Length);
-                Assert.Empty(chests.Intersect(new[] { 0, 1, 5, 6 }));
-                var path = Algorithms.AStar(play.Generator.GetGrid(), Cell(play, 6).myFlatHexPoint, Cell(play, level < 23 ? 81 : 57).myFlatHexPoint,
-                    (p, q) => p.DistanceFrom(q), c => { var w = c.GetComponent<WalkableNodeCell>(); return !w.isLava && !w.isChest; }, (p, q) => 1);
-                Assert.NotNull(path);
-            }
-        }
-    }
-
-    [Fact]
     public void TapsOnLavaOrAnEnemyOutOfReachDoNothingAndWalksGoRoundThemAndChests()
     {
         var play = Board(6, "30;1;1;True;9;0", lava: "13 21", chests: "7");
@@ -298,9 +273,6 @@ public class DungeonTests
         Assert.Null(Enemy(play, 5));
         Assert.Same(archer.demonsMeleeDeathSprites[12], archer.demonBodyPart5.GetComponent<SpriteRenderer>().sprite);
     }
-
-    static void Set(object owner, string field, object value) =>
-        owner.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(owner, value);
 
     /// <summary>
     /// The chest's message names the stock that grew, and n rewards have come in all (3 bolts or

@@ -21,7 +21,7 @@ public class FaultTests
         var play = new Play().Do("click OpenOptionsFromMenu");
         Assert.DoesNotContain("Exception", play.Output.ToString());
         Assert.True(play.Manager.isFullScreenToogler3.GetComponent<Toggle>().isOn);
-        StartDungeon(new Play()).Do("click PressOptionsButton");
+        play = StartDungeon(new Play()).Do("click PressOptionsButton");
         Assert.DoesNotContain("Exception", play.Output.ToString());
     }
 
@@ -68,9 +68,12 @@ public class FaultTests
     public void WitchWithNoCellInRangeStillEndsItsMove()
     {
         var play = StartDungeon(new Play());
-        var witch = Play.Field<List<GameObject>>(play.Generator, "NpcList")[0];
+        var witch = Play.Field<List<GameObject>>(play.Generator, "NpcList")[0].GetComponent<Character>();
+        FlatHexPoint start = witch.currentPositionCell;
         Play.Field<List<FlatHexPoint>>(play.Generator, "PlayerRangedListPoint").Add(new FlatHexPoint(0, 5));
         Play.Field<List<FlatHexPoint>>(play.Generator, "PlayerRangedWarlockListPoint").Clear();
-        Call(play.Generator, "MoveNPCWarlock", witch);
+        Call(play.Generator, "MoveNPCWarlock", witch.gameObject);
+        play.Do("wait 1");
+        Assert.Equal(1, witch.currentPositionCell.DistanceFrom(start));
     }
 }

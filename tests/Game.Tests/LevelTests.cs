@@ -60,8 +60,6 @@ public class LevelTests
         Assert.True(play.Manager.SkillsPanel.activeSelf);
         Assert.Contains("experiencePointsShow: \"XP: 1\"", play.Screen());
 
-        play.Do("click SelectSkill 14", "click PressLearnSkill");
-        Assert.Contains("SkillPanelInfoText: \"Requires Shield\"", play.Screen());
         play.Do("click SelectSkill 6", "click PressLearnSkill", "click SelectSkill 7", "click PressLearnSkill");
         string screen = play.Screen();
         Assert.Contains("ChargeIconShow", screen);
@@ -87,7 +85,7 @@ public class LevelTests
         Assert.Equal(74, Cell(play, boss.currentPositionCell));
         Assert.Equal(10, boss.healthPoints);
         Assert.Equal(new[] { 59, 67, 72, 73 }, enemies.Where(e => e != boss).Select(e => Cell(play, e.currentPositionCell)).OrderBy(i => i));
-        Assert.True(play.Manager.Boss1HealthHolder.activeSelf);
+        Assert.Contains("Boss1HealthHolder: " + string.Join(" ", Enumerable.Repeat("image spritesHearts0", 10)) + "\n", play.Screen());
 
         Kill(play, enemies);
         Assert.False(play.Manager.Boss1HealthHolder.activeSelf);

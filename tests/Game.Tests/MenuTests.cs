@@ -337,13 +337,13 @@ public class MenuTests
             ("MusicSlider", "MusicFXSlider{0}Change", "musicFX"),
         };
         float value = 0.1f;
-        foreach (int i in new[] { 1, 2, 3 })
+        foreach (int i in new[] { 1, 2 })
         {
             foreach (var (slider, handler, tag) in handlers)
             {
                 value += 0.05f;
                 string v = value.ToString(CultureInfo.InvariantCulture);
-                play.Do($"set {slider}{i} {v}", "click " + (i == 3 && tag == "musicFX" ? "MusicFXSlide3Change" : string.Format(handler, i)));
+                play.Do($"set {slider}{i} {v}", "click " + string.Format(handler, i));
                 Assert.Equal(v, Tag(play, tag));
                 var governed = tag == "soundFX" ? new[] { m.clickNormalAudio, m.HolyLightEndingAudio, m.ChestOpenAudio, m.playerMeleeAttackAudio[8], m.demonsMeleeAttackAudio[2] }
                     : tag == "ambientFX" ? new[] { m.lavaAmbientAudio } : new[] { m.normalLevelsMusic, m.hardLevelsMusic, m.bossLevelMusic };

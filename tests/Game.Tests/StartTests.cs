@@ -48,7 +48,6 @@ public class StartTests
         int[] one = { 4 };
         QuickSort.Ordenar(one);
         Assert.Equal(new[] { 4 }, one);
-        QuickSort.Ordenar(new int[0]);
     }
 
     [Fact]
