@@ -505,8 +505,8 @@ public partial class Character : MonoBehaviour {
     }
 
     /// <summary>
-    /// Fire death shows one sprite (index 8) and does not reset its rotation. The fade waits 0.75 s
-    /// and then takes 0.75 s, so it finishes at 1.5 s, exactly when the cleanup runs.
+    /// Fire death shows one sprite (index 8), upright. The fade waits 0.75 s and then takes 0.75 s,
+    /// so it finishes at 1.5 s, exactly when the cleanup runs.
     /// </summary>
     private void SetDeathByFirePlayer () {
 
@@ -515,6 +515,7 @@ public partial class Character : MonoBehaviour {
         heroBodyPart1.GetComponent<SpriteRenderer>().sprite = heroDeathSprites[8];
         heroBodyPart1.GetComponent<SpriteRenderer>().color = new Color(1.0F, 1.0F, 1.0F, 1.0F);
         heroBodyPart1.transform.localPosition = new Vector3(-1.6F, 2.6F, 0.0F);
+        heroBodyPart1.transform.localRotation = Quaternion.identity;
         heroBodyPart1.SetActive(true);
 
         LeanTween.alpha(heroBodyPart1, 0.0f, 0.75f).setDelay(0.75f);

@@ -448,18 +448,18 @@ public partial class GameGenerator : GridBehaviour<FlatHexPoint> {
 	/// <summary>
 	/// Returns the cell in PlayerRangedListPoint nearest to the character, counting only cells that
 	/// IsCellAccessible accepts. The list must hold at least one entry, because index 0 is read
-	/// before the loop. If no entry passes both tests, the method returns entry 0 without checking
-	/// it for access.
+	/// before the loop. If no entry is accessible, the method returns entry 0 without checking it
+	/// for access.
 	/// </summary>
 	public FlatHexPoint GetPlayerNearestRangedPoint(GameObject thisCharacter){
 		FlatHexPoint nearestRangedPoint = PlayerRangedListPoint [0];
-		// Entry 0 sets the starting distance, so a later entry only replaces it when it is at
-		// least as close.
-		int distance = thisCharacter.GetComponent<Character> ().currentPositionCell.DistanceFrom (PlayerRangedListPoint [0]);
+		// No distance bar is set until an accessible entry is found, so the first one found is
+		// taken however far it is.
+		int distance = int.MaxValue;
 		for(int i = 0; i < PlayerRangedListPoint.Count; i++){
 			// The test is <= rather than <, so among cells at equal distance the one with the
-			// highest index wins. Entry 0 is tested again at i = 0, and it becomes the accessible
-			// choice if it passes.
+			// highest index wins. Entry 0 is tested at i = 0 like the others, and it becomes the
+			// accessible choice if it passes.
 			if(thisCharacter.GetComponent<Character> ().currentPositionCell.DistanceFrom (PlayerRangedListPoint [i]) <= distance && IsCellAccessible(grid[PlayerRangedListPoint[i]])){
 				nearestRangedPoint = PlayerRangedListPoint [i];
 				// The distance is tightened only when a cell is accepted. This keeps later
@@ -473,11 +473,11 @@ public partial class GameGenerator : GridBehaviour<FlatHexPoint> {
 	/// <summary>
 	/// This works the same way as GetPlayerNearestRangedPoint but draws on
 	/// PlayerRangedWarlockListPoint. It has the same rules: the list must be non-empty, ties go to
-	/// the later index, and entry 0 is returned when nothing passes.
+	/// the later index, and entry 0 is returned when no entry is accessible.
 	/// </summary>
 	public FlatHexPoint GetPlayerNearestRangedWarlockPoint(GameObject thisCharacter){
 		FlatHexPoint nearestRangedPoint = PlayerRangedWarlockListPoint [0];
-		int distance = thisCharacter.GetComponent<Character> ().currentPositionCell.DistanceFrom (PlayerRangedWarlockListPoint [0]);
+		int distance = int.MaxValue;
 		for(int i = 0; i < PlayerRangedWarlockListPoint.Count; i++){
 			// Distance is checked first, so IsCellAccessible only runs for cells no farther than
 			// the current best.

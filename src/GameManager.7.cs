@@ -140,11 +140,14 @@ public partial class GameManager : MonoBehaviour
 
     /// <summary>
     /// buttonNumber is the ability number minus one (0 jump to 4 stun grenade). Any other value
-    /// leaves the highlight at its previous position. Alpha is set to 0 before activation so the
-    /// 0.2 s tween fades in from clear.
+    /// leaves the highlight at its previous position. A fade-out and hiding still pending from
+    /// UnSelectAnyButton are stopped first. Alpha is set to 0 before activation so the 0.2 s tween
+    /// fades in from clear.
     /// </summary>
     private void ButtonSelectedOn(int buttonNumber)
     {
+        StopCoroutine("SetInactiveButtonSelection");
+        LeanTween.cancel(ButtonSelected);
         ButtonSelected.GetComponent<Image>().color = new Color(1, 1, 1, 0f);
         ButtonSelected.SetActive(true);
 
@@ -434,11 +437,12 @@ public partial class GameManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Clears the selection state and every button's marker without playing a sound and without
-    /// hiding the highlight. The calling Press method moves the highlight itself.
+    /// Clears the selection state, every button's marker and the highlight without playing a
+    /// sound. A calling Press method that selects its own ability shows the highlight again.
     /// </summary>
     private void ResetAllButtons()
     {
+        UnSelectAnyButton();
         hasAbilitySelected = false;
         abilityNumberSelected = 0;
         gameGenerator.SetPossiblePointsAbilityOff();

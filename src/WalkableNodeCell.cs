@@ -132,8 +132,8 @@ public class WalkableNodeCell : SpriteCell {
 
 
     /// <summary>
-    /// Returns the tile to plain walkable ground with no pentagrams, selection, blood, chest or
-    /// props. isClose starts true, so a chest enabled later is closed.
+    /// Returns the tile to plain walkable ground with no pentagrams, selection, blood, chest,
+    /// props or lava light and smoke. isClose starts true, so a chest enabled later is closed.
     /// </summary>
     public void Reset() {
 
@@ -172,6 +172,8 @@ public class WalkableNodeCell : SpriteCell {
         Prop2.SetActive(false);
         hero_remains.SetActive(false);
         AngelRayWin.SetActive(false);
+
+        ActivateLavaAnimation(false);
     }
 
     /// <summary>

@@ -175,6 +175,21 @@ public class DungeonTests
     }
 
     [Fact]
+    public void ArcherAndWitchMakeForTheNearestFreeCellOfTheirRangeWhenTheFirstIsBlocked()
+    {
+        // Lava on 21, the first cell of the archer's range round the hero on 6: the archer on 22
+        // steps towards 8, the nearest free one.
+        var play = Board(5, "22:2", lava: "21 30");
+        play.Do("tap 6", "wait 2");
+        Assert.Equal(2, Enemy(play, 15)?.typeOfCharacter);
+        // A chest on 9, the first cell of the witch's range round the hero on 24: the witch on 4
+        // steps towards 17.
+        play = Board(33, "4:3", chests: "9");
+        play.Do("tap 24", "wait 2");
+        Assert.Equal(3, Enemy(play, 10)?.typeOfCharacter);
+    }
+
+    [Fact]
     public void AChestNextToThePlayerOpensWithoutATurnAndAFarOneIsWalkedTo()
     {
         var play = Board(6, "85:1", chests: "7 30");

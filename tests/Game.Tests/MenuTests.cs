@@ -130,8 +130,14 @@ public class MenuTests
         Assert.True(m.ButtonNewGame.activeSelf);
         Assert.False(m.GameplayUIHolder.activeSelf);
         Assert.True(Interactable(m.ButtonContinue));
+        // Training stage 2, left from its options panel, lays lava that the saved board lacks.
+        play.Do("click PressPlayTraining", "wait 1.5");
+        foreach (int cell in new[] { 13, 21, 30, 39, 48, 57, 48, 49, 49, 49, 57, 66, 74, 81 }) play.Do("tap " + cell, "wait 1");
+        play.Do("wait 1", "key Escape", "click ContinueAfterWin", "wait 1.5");
         play.Do("click PressContinueButton", "wait 1.2");
         Assert.Equal(board, play.Screen().Split("== board")[1]);
+        Assert.All(Enumerable.Range(0, 88).Select(i => play.Generator.transform.GetChild(i).GetComponent<WalkableNodeCell>()),
+            c => Assert.Equal(c.isLava, c.LightFromLava.activeSelf && c.SmokeFromLava.activeSelf));
         Assert.True(Private<bool>(play.Generator, "playerCanAction"));
     }
 
