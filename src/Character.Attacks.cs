@@ -63,7 +63,7 @@ public partial class Character : MonoBehaviour
         Quaternion q = Quaternion.AngleAxis(angle, Vector3.forward);
         // Type 9 is the training dummy. Hitting it counts toward the tutorial instead of playing
         // blood effects.
-        if (targetNPC.GetComponent<Character>().typeOfCharacter == 9)
+        if (targetNPC.GetComponent<Character>().typeOfCharacter == TypeOfCharacter.Dummy)
         {
             targetNPC.GetComponent<Character>().dummyHitEffect.GetComponent<ParticleSystem>().Play();
             gameManager.playerMeleeAttackAudio[0].Play();
@@ -142,7 +142,7 @@ public partial class Character : MonoBehaviour
         if (targetNPC.GetComponent<Character>().isPlayer && gameManager.HasAngelShield() && gameManager.GetMagicShieldCooldown() <=0)
         {
         }
-        else if (targetNPC.GetComponent<Character>().typeOfCharacter == 9)
+        else if (targetNPC.GetComponent<Character>().typeOfCharacter == TypeOfCharacter.Dummy)
         {
             gameManager.playerMeleeAttackAudio[0].Play();
             targetNPC.GetComponent<Character>().dummyHitEffect.GetComponent<ParticleSystem>().Play();

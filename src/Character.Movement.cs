@@ -422,7 +422,7 @@ public partial class Character : MonoBehaviour {
 
                     // For character types 4, 5 and 8, each step advances spawnDemonTimer; a jump
                     // resets it to 0.
-                    if (typeOfCharacter == 4 || typeOfCharacter == 5 || typeOfCharacter == 8) {
+                    if (typeOfCharacter == 4 || typeOfCharacter == 5 || typeOfCharacter == Enemies.DemonMasterTheSpeller) {
                         spawnDemonTimer++;
                     }
                     

@@ -87,7 +87,7 @@ public partial class Character : MonoBehaviour
         // Types 6, 7 and 8 (the bosses set up below) get a 2-turn stun, and every other type gets
         // 4. The neighbour loop below applies the same rule to each adjacent cell.
         if (gameGenerator.HasEnemyInPointAndSpawned(thisPoint))
-            if (gameGenerator.ReturnEnemyNPCinPoint(thisPoint).GetComponent<Character>().typeOfCharacter != 6 && gameGenerator.ReturnEnemyNPCinPoint(thisPoint).GetComponent<Character>().typeOfCharacter != 7 && gameGenerator.ReturnEnemyNPCinPoint(thisPoint).GetComponent<Character>().typeOfCharacter != 8)
+            if (gameGenerator.ReturnEnemyNPCinPoint(thisPoint).GetComponent<Character>().typeOfCharacter != Enemies.HarpyBoss && gameGenerator.ReturnEnemyNPCinPoint(thisPoint).GetComponent<Character>().typeOfCharacter != Enemies.DemonMastersInvoked && gameGenerator.ReturnEnemyNPCinPoint(thisPoint).GetComponent<Character>().typeOfCharacter != Enemies.DemonMasterTheSpeller)
             {
                 gameGenerator.ReturnEnemyNPCinPoint(thisPoint).GetComponent<Character>().isStunned = true;
                 gameGenerator.ReturnEnemyNPCinPoint(thisPoint).GetComponent<Character>().stunTimer = 4;
@@ -105,7 +105,7 @@ public partial class Character : MonoBehaviour
         foreach (var item in gameGenerator.GetGrid().GetNeighbors(thisPoint))
         {
             if (gameGenerator.HasEnemyInPointAndSpawned(item)) {
-                if(gameGenerator.ReturnEnemyNPCinPoint(item).GetComponent<Character>().typeOfCharacter != 6 && gameGenerator.ReturnEnemyNPCinPoint(item).GetComponent<Character>().typeOfCharacter != 7 && gameGenerator.ReturnEnemyNPCinPoint(item).GetComponent<Character>().typeOfCharacter != 8)
+                if(gameGenerator.ReturnEnemyNPCinPoint(item).GetComponent<Character>().typeOfCharacter != Enemies.HarpyBoss && gameGenerator.ReturnEnemyNPCinPoint(item).GetComponent<Character>().typeOfCharacter != Enemies.DemonMastersInvoked && gameGenerator.ReturnEnemyNPCinPoint(item).GetComponent<Character>().typeOfCharacter != Enemies.DemonMasterTheSpeller)
                 { 
                     gameGenerator.ReturnEnemyNPCinPoint(item).GetComponent<Character>().isStunned = true;
                     gameGenerator.ReturnEnemyNPCinPoint(item).GetComponent<Character>().stunTimer = 4;

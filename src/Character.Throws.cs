@@ -203,7 +203,7 @@ public partial class Character : MonoBehaviour {
         yield return new WaitForSeconds(0.08f * timeFactor);
         // Assumes an enemy stands on the target cell; the result is dereferenced without a check.
         // Type 9 is handled as a training dummy with its own sound and effect.
-        if (gameGenerator.ReturnEnemyNPCinPoint(thisPoint).GetComponent<Character>().typeOfCharacter == 9 )
+        if (gameGenerator.ReturnEnemyNPCinPoint(thisPoint).GetComponent<Character>().typeOfCharacter == TypeOfCharacter.Dummy )
         {
             gameManager.dummyHitAudio.Play();
 

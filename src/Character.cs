@@ -309,7 +309,7 @@ public partial class Character : MonoBehaviour
 		{
 
 
-			if (typeOfCharacter == 6)
+			if (typeOfCharacter == Enemies.HarpyBoss)
 			//BOSSONE
 			{
 				gameManager.bossDeathAudio.Play();
@@ -323,7 +323,7 @@ public partial class Character : MonoBehaviour
 					GooglePlayManager.Instance.UnlockAchievementById("ACHIEVEMENT_BOSS_AT_ONE_HP_ID");
 				}
 			}
-			if (typeOfCharacter == 7)
+			if (typeOfCharacter == Enemies.DemonMastersInvoked)
 			//BOSSTWO
 			{
 				gameManager.bossDeathAudio.Play();
@@ -336,7 +336,7 @@ public partial class Character : MonoBehaviour
 				}
 			}
 
-			if (typeOfCharacter == 8)
+			if (typeOfCharacter == Enemies.DemonMasterTheSpeller)
 			//BOSSTHREE
 			{
 				gameManager.bossDeathAudio.Play();
@@ -382,17 +382,17 @@ public partial class Character : MonoBehaviour
 		else
 		{
 			//ENEMY ALIVE!
-			if (typeOfCharacter == 6)
+			if (typeOfCharacter == Enemies.HarpyBoss)
 			{
 				// Boss health bars are refreshed only while the boss lives. On death the holder is
 				// hidden instead.
 				gameManager.SetBoss1Health(healthPoints);
 			}
-			if (typeOfCharacter == 7)
+			if (typeOfCharacter == Enemies.DemonMastersInvoked)
 			{
 				gameManager.SetBoss2Health(healthPoints);
 			}
-			if (typeOfCharacter == 8)
+			if (typeOfCharacter == Enemies.DemonMasterTheSpeller)
 			{
 				gameManager.SetBoss3Health(healthPoints);
 			}
@@ -442,7 +442,7 @@ public partial class Character : MonoBehaviour
 		{
 
 
-			if (typeOfCharacter == 6)
+			if (typeOfCharacter == Enemies.HarpyBoss)
 			//BOSSONE
 			{
 				gameManager.bossDeathAudio.Play();
@@ -454,7 +454,7 @@ public partial class Character : MonoBehaviour
 					GooglePlayManager.Instance.UnlockAchievementById("ACHIEVEMENT_BOSS_AT_ONE_HP_ID");
 				}
 			}
-			if (typeOfCharacter == 7)
+			if (typeOfCharacter == Enemies.DemonMastersInvoked)
 			//BOSSTWO
 			{
 				gameManager.bossDeathAudio.Play();
@@ -467,7 +467,7 @@ public partial class Character : MonoBehaviour
 				}
 			}
 
-			if (typeOfCharacter == 8)
+			if (typeOfCharacter == Enemies.DemonMasterTheSpeller)
 			//BOSSTHREE
 			{
 				gameManager.bossDeathAudio.Play();
@@ -568,15 +568,15 @@ public partial class Character : MonoBehaviour
 		else
 		{
 			//ENEMY ALIVE!
-			if (typeOfCharacter == 6)
+			if (typeOfCharacter == Enemies.HarpyBoss)
 			{
 				gameManager.SetBoss1Health(healthPoints);
 			}
-			if (typeOfCharacter == 7)
+			if (typeOfCharacter == Enemies.DemonMastersInvoked)
 			{
 				gameManager.SetBoss2Health(healthPoints);
 			}
-			if (typeOfCharacter == 8)
+			if (typeOfCharacter == Enemies.DemonMasterTheSpeller)
 			{
 				gameManager.SetBoss3Health(healthPoints);
 			}
@@ -653,7 +653,7 @@ public partial class Character : MonoBehaviour
 
 			}
 			//Demon Archer
-			if (typeOfCharacter == 2)
+			if (typeOfCharacter == Enemies.Archer)
 			{
 
 				gameManager.demonsKilled += 1;
@@ -852,7 +852,7 @@ public partial class Character : MonoBehaviour
 			}
 
 			//BossOne
-			if (typeOfCharacter == 6)
+			if (typeOfCharacter == Enemies.HarpyBoss)
 			{
 				// Boss deaths run a timed coroutine instead of a body-part animation. Any other
 				// damage type code plays no body animation at all.
@@ -861,14 +861,14 @@ public partial class Character : MonoBehaviour
 			}
 
 			//BossTwo
-			if (typeOfCharacter == 7)
+			if (typeOfCharacter == Enemies.DemonMastersInvoked)
 			{
 				StartCoroutine("DemonBoss2Death");
 
 			}
 
 			//BossThree
-			if (typeOfCharacter == 8)
+			if (typeOfCharacter == Enemies.DemonMasterTheSpeller)
 			{
 				StartCoroutine("DemonBoss3Death");
 
@@ -1028,7 +1028,7 @@ public static class Enemies
 {
 	public const int Archer = 2;
 	public const int HarpyBoss = 6;
-	public const int DemonMasterslnvoked = 7;
+	public const int DemonMastersInvoked = 7;
 	public const int DemonMasterTheSpeller = 8;
 }
 

@@ -709,16 +709,16 @@ public partial class GameGenerator : GridBehaviour<FlatHexPoint>
 		if (trainingDungeonChoosen == 0)
 		{
 			GenerateTrainingLevel1();
-			SpawnEnemyAt(9, 28); // 9 -> Training Dummy
-			SpawnEnemyAt(9, 15); // 9 -> Training Dummy
-			SpawnEnemyAt(9, 56); // 9 -> Training Dummy
-			SpawnEnemyAt(9, 49); // 9 -> Training Dummy
+			SpawnEnemyAt(TypeOfCharacter.Dummy, 28);
+			SpawnEnemyAt(TypeOfCharacter.Dummy, 15);
+			SpawnEnemyAt(TypeOfCharacter.Dummy, 56);
+			SpawnEnemyAt(TypeOfCharacter.Dummy, 49);
 		}
 		if (trainingDungeonChoosen == 1)
 		{
 			GenerateTrainingLevel2();
-			SpawnEnemyAt(9, 27); // 9 -> Training Dummy
-			SpawnEnemyAt(9, 9); // 9 -> Training Dummy
+			SpawnEnemyAt(TypeOfCharacter.Dummy, 27);
+			SpawnEnemyAt(TypeOfCharacter.Dummy, 9);
 		}
 		// The player is placed after the dummies, on cell 6 as on every level.
 		InsertMainPlayer();

@@ -27,7 +27,7 @@ public partial class GameGenerator : GridBehaviour<FlatHexPoint> {
 
 
                 //JUMP ABILITY
-                if (gameManager.GetAbilitySelected() == 1 && IsValidPointToUseAbility(pointToCheck) && ReturnEnemyNPCinPoint(pointToCheck).GetComponent<Character>().typeOfCharacter != 6 && ReturnEnemyNPCinPoint(pointToCheck).GetComponent<Character>().typeOfCharacter != 7 && ReturnEnemyNPCinPoint(pointToCheck).GetComponent<Character>().typeOfCharacter != 8) {
+                if (gameManager.GetAbilitySelected() == 1 && IsValidPointToUseAbility(pointToCheck) && ReturnEnemyNPCinPoint(pointToCheck).GetComponent<Character>().typeOfCharacter != Enemies.HarpyBoss && ReturnEnemyNPCinPoint(pointToCheck).GetComponent<Character>().typeOfCharacter != Enemies.DemonMastersInvoked && ReturnEnemyNPCinPoint(pointToCheck).GetComponent<Character>().typeOfCharacter != Enemies.DemonMasterTheSpeller) {
                     // Jump is refused onto points holding character types 6, 7 or 8. The type
                     // lookup calls ReturnEnemyNPCinPoint, so that call must handle points where
                     // there is no enemy.
@@ -424,7 +424,7 @@ public partial class GameGenerator : GridBehaviour<FlatHexPoint> {
         #endregion
 
         #region TRANSFORMED WIZARD HUNTER BEHAVIOUR
-        if (thisNPC.GetComponent<Character>().typeOfCharacter == 2) {
+        if (thisNPC.GetComponent<Character>().typeOfCharacter == Enemies.Archer) {
 
             if (IsPlayerInRange(thisNPC) && !alreadyActioned) {
                 alreadyActioned = true;
@@ -494,7 +494,7 @@ public partial class GameGenerator : GridBehaviour<FlatHexPoint> {
 
         #region DEMON BOSS 1 - BARBARIAN BEHAVIOUR
 
-        if (thisNPC.GetComponent<Character>().typeOfCharacter == 6) {
+        if (thisNPC.GetComponent<Character>().typeOfCharacter == Enemies.HarpyBoss) {
             
             if (IsPlayerInRangeOfDemonBoss1(thisNPC) && !alreadyActioned) {
                 alreadyActioned = true;
@@ -508,7 +508,7 @@ public partial class GameGenerator : GridBehaviour<FlatHexPoint> {
         #endregion
 
         #region DEMON BOSS 2 -  PRIEST BEHAVIOUR
-        if (thisNPC.GetComponent<Character>().typeOfCharacter == 7) {
+        if (thisNPC.GetComponent<Character>().typeOfCharacter == Enemies.DemonMastersInvoked) {
 
             if (IsPlayerNear(thisNPC) && !alreadyActioned)
             {
@@ -525,7 +525,7 @@ public partial class GameGenerator : GridBehaviour<FlatHexPoint> {
         #endregion
 
         #region DEMON BOSS 3 - WARLOCK BEHAVIRUO
-        if (thisNPC.GetComponent<Character>().typeOfCharacter == 8) {
+        if (thisNPC.GetComponent<Character>().typeOfCharacter == Enemies.DemonMasterTheSpeller) {
 
             // Boss 3 prefers an ability once its timer reaches 4, with an even split between
             // summoning and jumping. The summon is not guarded by HasPointsToSpawn, unlike the
@@ -577,7 +577,7 @@ public partial class GameGenerator : GridBehaviour<FlatHexPoint> {
         #region NO NPC
 
         // Type 9 does nothing but mark itself done, so the completion poll does not wait on it.
-        if (thisNPC.GetComponent<Character>().typeOfCharacter == 9)
+        if (thisNPC.GetComponent<Character>().typeOfCharacter == TypeOfCharacter.Dummy)
         {
             if (!alreadyActioned)
             {

@@ -39,7 +39,7 @@ public partial class GameGenerator : GridBehaviour<FlatHexPoint>
                     if (HasEnemyInPointAndSpawned(point))
                     {
                         // These three boss types can never be jumped onto, even with jump kill.
-                        if (ReturnEnemyNPCinPoint(point).GetComponent<Character>().typeOfCharacter != Enemies.HarpyBoss && ReturnEnemyNPCinPoint(point).GetComponent<Character>().typeOfCharacter != Enemies.DemonMasterslnvoked && ReturnEnemyNPCinPoint(point).GetComponent<Character>().typeOfCharacter != Enemies.DemonMasterTheSpeller)
+                        if (ReturnEnemyNPCinPoint(point).GetComponent<Character>().typeOfCharacter != Enemies.HarpyBoss && ReturnEnemyNPCinPoint(point).GetComponent<Character>().typeOfCharacter != Enemies.DemonMastersInvoked && ReturnEnemyNPCinPoint(point).GetComponent<Character>().typeOfCharacter != Enemies.DemonMasterTheSpeller)
                         {
                             GetGrid()[point].GetComponent<WalkableNodeCell>().gameTargetsPlayer.SetActive(true);
                             PlayerPointsInRange.Add(point);

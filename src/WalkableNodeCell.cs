@@ -503,7 +503,7 @@ public class WalkableNodeCell : SpriteCell {
                     gameGenerator.ShowPointsInRangeOfDemon(true);
                 }
 
-                if (gameGenerator.ReturnEnemyNPCinPoint(this.myFlatHexPoint).GetComponent<Character>().typeOfCharacter == 2) {
+                if (gameGenerator.ReturnEnemyNPCinPoint(this.myFlatHexPoint).GetComponent<Character>().typeOfCharacter == Enemies.Archer) {
                     
                     gameGenerator.UpdatePointsInRange(gameGenerator.ReturnEnemyNPCinPoint(this.myFlatHexPoint));
                     hasShowedRangedPoints = true;
@@ -528,13 +528,13 @@ public class WalkableNodeCell : SpriteCell {
                     gameGenerator.ShowPointsInDemonMasterRange(true);
                 }
 
-                if (gameGenerator.ReturnEnemyNPCinPoint(this.myFlatHexPoint).GetComponent<Character>().typeOfCharacter == 6) {
+                if (gameGenerator.ReturnEnemyNPCinPoint(this.myFlatHexPoint).GetComponent<Character>().typeOfCharacter == Enemies.HarpyBoss) {
                     gameGenerator.UpdatePointsInDemonBossRange(gameGenerator.ReturnEnemyNPCinPoint(this.myFlatHexPoint));
                     hasShowedRangedPoints = true;
                     gameGenerator.ShowPointsInDemonBoss1Range(true);
                 }
 
-                if (gameGenerator.ReturnEnemyNPCinPoint(this.myFlatHexPoint).GetComponent<Character>().typeOfCharacter == 8) {
+                if (gameGenerator.ReturnEnemyNPCinPoint(this.myFlatHexPoint).GetComponent<Character>().typeOfCharacter == Enemies.DemonMasterTheSpeller) {
                     gameGenerator.UpdatePointsInDemonBossRange(gameGenerator.ReturnEnemyNPCinPoint(this.myFlatHexPoint));
                     hasShowedRangedPoints = true;
                     gameGenerator.ShowPointsInDemonBoss1Range(true);
