@@ -46,7 +46,7 @@ public partial class Character : MonoBehaviour
     IEnumerator SideAttackEnemyNPC(GameObject targetNPC)
     {
         // Faces the sprite toward the target by mirroring around Y before the lunge.
-        if (IsMoveLeftOrRight(currentPositionCell, targetNPC.GetComponent<Character>().currentPositionCell))
+        if (IsMoveToTheLeft(currentPositionCell, targetNPC.GetComponent<Character>().currentPositionCell))
         {
             transform.SetLocalRotationY(180);
         }
@@ -123,7 +123,7 @@ public partial class Character : MonoBehaviour
             currentNumberOfMovesScore--;
             gameGenerator.SetPlayerCanMove(false);
         }
-        if (IsMoveLeftOrRight(currentPositionCell, targetNPC.GetComponent<Character>().currentPositionCell))
+        if (IsMoveToTheLeft(currentPositionCell, targetNPC.GetComponent<Character>().currentPositionCell))
         {
             transform.SetLocalRotationY(180);
         }
@@ -346,8 +346,8 @@ public partial class Character : MonoBehaviour
             {
                 // Range(0,3) on ints returns 0, 1 or 2. A regular shield therefore blocks two
                 // shots in three.
-                int num = UnityEngine.Random.Range(0, 3);
-                if (num == 0 || num == 1)
+                int blockRoll = UnityEngine.Random.Range(0, 3);
+                if (blockRoll == 0 || blockRoll == 1)
                 {
                     if (gameManager.GetLanguage() == 0)
                     {

@@ -20,7 +20,7 @@ public partial class Character : MonoBehaviour {
                     gameGenerator.SetPlayerCanMove(false);
                     currentNumberOfMovesScore -= 1;
                     gameManager.GetFootStepAudio().Play();                    
-                    if (IsMoveLeftOrRight(currentPositionCell, point))
+                    if (IsMoveToTheLeft(currentPositionCell, point))
                         transform.SetLocalRotationY(180);
                     else
                         transform.SetLocalRotationY(0);
@@ -403,7 +403,7 @@ public partial class Character : MonoBehaviour {
             foreach (var point in path) {
                 if (counter != 0) {
                     gameManager.GetFootStepAudio().Play();
-                    if (IsMoveLeftOrRight(currentPositionCell, point))
+                    if (IsMoveToTheLeft(currentPositionCell, point))
                         transform.SetLocalRotationY(180);
                     else
                         transform.SetLocalRotationY(0);
@@ -440,7 +440,7 @@ public partial class Character : MonoBehaviour {
     /// Returns true when the sprite should face left (rotation Y 180). For cells that are not
     /// neighbours, it compares the cells' local x positions, and a tie counts as not left.
     /// </summary>
-    private bool IsMoveLeftOrRight(FlatHexPoint from, FlatHexPoint to) {
+    private bool IsMoveToTheLeft(FlatHexPoint from, FlatHexPoint to) {
         if (to.Equals(from + FlatHexPoint.South)) {
             return true;
         }
@@ -497,7 +497,7 @@ public partial class Character : MonoBehaviour {
         // 0.24s.
         var timeFactor = gameGenerator.RealDistanceFromPoints(currentPositionCell, point);
 
-        if (IsMoveLeftOrRight(currentPositionCell, point))
+        if (IsMoveToTheLeft(currentPositionCell, point))
             transform.SetLocalRotationY(180);
         else
             transform.SetLocalRotationY(0);
@@ -567,12 +567,12 @@ public partial class Character : MonoBehaviour {
         //jump with attack on arrive
         if (isPlayer && gameManager.HasSmashingJump()) {
             // A smashing jump stuns every spawned enemy adjacent to the landing cell for one turn.
-            foreach (var VARIABLE in gameGenerator.GetGrid().GetNeighbors(point))
-                if (gameGenerator.HasEnemyInPointAndSpawned(VARIABLE)) {
-                    gameGenerator.ReturnEnemyNPCinPoint(VARIABLE).GetComponent<Character>().isStunned   = true;
-                    gameGenerator.ReturnEnemyNPCinPoint(VARIABLE).GetComponent<Character>().stunTimer   = 1;
+            foreach (var neighbour in gameGenerator.GetGrid().GetNeighbors(point))
+                if (gameGenerator.HasEnemyInPointAndSpawned(neighbour)) {
+                    gameGenerator.ReturnEnemyNPCinPoint(neighbour).GetComponent<Character>().isStunned   = true;
+                    gameGenerator.ReturnEnemyNPCinPoint(neighbour).GetComponent<Character>().stunTimer   = 1;
 
-                    gameGenerator.ReturnEnemyNPCinPoint(VARIABLE).GetComponent<Character>().StunByJumpEffectPlay();
+                    gameGenerator.ReturnEnemyNPCinPoint(neighbour).GetComponent<Character>().StunByJumpEffectPlay();
                 }
         }
 

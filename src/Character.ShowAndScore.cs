@@ -120,7 +120,7 @@ public partial class Character : MonoBehaviour {
                 // Submission happens only while connected and only on a new local best, so a best
                 // set offline is never sent later by this code.
                 if (GooglePlayConnection.State == GPConnectionState.STATE_CONNECTED) {
-                    GooglePlayManager.Instance.SubmitScoreById("LEADERBOARD_ID_DUNGEON_1", (long)gameManager.GetCurrentScore(), string.Empty);
+                    GooglePlayManager.Instance.SubmitScoreById("LEADERBOARD_ID_DUNGEON_1", gameManager.GetCurrentScore(), string.Empty);
                 }
             }
 
@@ -128,7 +128,7 @@ public partial class Character : MonoBehaviour {
             {
                 if (GooglePlayConnection.State == GPConnectionState.STATE_CONNECTED)
                 {
-                    GooglePlayManager.Instance.SubmitScoreById("LEADERBOARD_ID_DUNGEON_2", (long)gameManager.GetCurrentScore(), string.Empty);
+                    GooglePlayManager.Instance.SubmitScoreById("LEADERBOARD_ID_DUNGEON_2", gameManager.GetCurrentScore(), string.Empty);
                 }
             }
 
@@ -136,7 +136,7 @@ public partial class Character : MonoBehaviour {
             {
                 if (GooglePlayConnection.State == GPConnectionState.STATE_CONNECTED)
                 {
-                    GooglePlayManager.Instance.SubmitScoreById("LEADERBOARD_ID_DUNGEON_3", (long)gameManager.GetCurrentScore(), string.Empty);
+                    GooglePlayManager.Instance.SubmitScoreById("LEADERBOARD_ID_DUNGEON_3", gameManager.GetCurrentScore(), string.Empty);
 
                 }
             }

@@ -318,7 +318,7 @@ public partial class Character : MonoBehaviour
     /// Here health and spawn timer come from the arguments, so saved values can be restored. Type 9
     /// ignores them and always gets 1000 health and a zero timer.
     /// </summary>
-    public void SetTypeOfCharacter(int typeOfCharacter, int hp, int spawnTimeOfSomething)
+    public void SetTypeOfCharacter(int typeOfCharacter, int hp, int spawnTimer)
     {
         characterMainSprite.GetComponent<SpriteRenderer>().color = new Color(1f, 1f, 1f, 1f); ;
         characterMainSprite.SetActive(true);
@@ -350,14 +350,14 @@ public partial class Character : MonoBehaviour
                 characterMainSprite.GetComponent<SpriteRenderer>().sprite = characterSprites[3];
                 characterWeaponSprite.SetActive(false);
                 healthPoints = hp;
-                spawnDemonTimer = spawnTimeOfSomething;
+                spawnDemonTimer = spawnTimer;
                 break;
             //HELLION CLERIC
             case 5:
                 characterMainSprite.GetComponent<SpriteRenderer>().sprite = characterSprites[4];
                 characterWeaponSprite.SetActive(false);
                 healthPoints = hp;
-                spawnDemonTimer = spawnTimeOfSomething;
+                spawnDemonTimer = spawnTimer;
                 break;
             //ZOMBIE NOMAD
             case 6:
@@ -380,7 +380,7 @@ public partial class Character : MonoBehaviour
                 characterWeaponSprite.SetActive(false);
                 healthPoints = hp;
                 gameManager.SetBoss3Health(healthPoints);
-                spawnDemonTimer = spawnTimeOfSomething;
+                spawnDemonTimer = spawnTimer;
                 break;
             //------------------------CHARACTERS FOR THE TRAINING ONLY  ----------------------
             //TRAINING SKELETON

@@ -9,7 +9,7 @@ public partial class GameGenerator : GridBehaviour<FlatHexPoint>
 	/// <summary>
 	/// The hex distance between the two cells: AStar takes it as the heuristic estimate.
 	/// </summary>
-	private static float PointCost(FlatHexPoint p, FlatHexPoint q)
+	private static float DistanceEstimate(FlatHexPoint p, FlatHexPoint q)
     {
 		return p.DistanceFrom(q);
 	}
@@ -17,19 +17,19 @@ public partial class GameGenerator : GridBehaviour<FlatHexPoint>
 	/// Every step costs one regardless of the cells, so only the number of steps counts: AStar
 	/// takes it as the cost between neighbours.
 	/// </summary>
-	private static float AlwaysHeuristic(FlatHexPoint p, FlatHexPoint q)
+	private static float StepCost(FlatHexPoint p, FlatHexPoint q)
     {
 		return 1f;
 	}
    	/// <summary>
-   	/// Same distance rule as PointCost.
+   	/// Same distance rule as DistanceEstimate.
    	/// </summary>
    	private static float CusteAcumuladoDois(FlatHexPoint p, FlatHexPoint q)
     {
 		return p.DistanceFrom(q);
 	}
 	/// <summary>
-	/// Same flat cost of one as AlwaysHeuristic.
+	/// Same flat cost of one as StepCost.
 	/// </summary>
 	private static float CusteAleatorioDois(FlatHexPoint p, FlatHexPoint q)
     {

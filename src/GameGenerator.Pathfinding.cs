@@ -31,16 +31,16 @@ public partial class GameGenerator : GridBehaviour<FlatHexPoint>
             if (IsCellAccessible(grid[playerPoint]))
             {
                 var path = Algorithms.AStar(grid, thisNPC.GetComponent<Character>().currentPositionCell, playerPoint,
-                                                    PointCost, IsCellAccessible,
-                                                    AlwaysHeuristic);
+                                                    DistanceEstimate, IsCellAccessible,
+                                                    StepCost);
                 if (path != null)
                 {
                     IEnumerable<FlatHexPoint> pathPoints = Algorithms.AStar(grid,
                                                         thisNPC.GetComponent<Character>().currentPositionCell,
                                                         playerPoint,
-                                                        PointCost,
+                                                        DistanceEstimate,
                                                         IsCellAccessible,
-                                                        AlwaysHeuristic);
+                                                        StepCost);
 
 
                     thisNPC.GetComponent<Character>().SetMoveCharacter(pathPoints);
@@ -66,17 +66,17 @@ public partial class GameGenerator : GridBehaviour<FlatHexPoint>
                 if (IsCellAccessible(grid[fhp]))
                 {
                     var path = Algorithms.AStar(grid, thisNPC.GetComponent<Character>().currentPositionCell, fhp,
-                                                    PointCost, IsCellAccessible,
-                                                    AlwaysHeuristic);
+                                                    DistanceEstimate, IsCellAccessible,
+                                                    StepCost);
                     if (path != null)
                     {
 
                         IEnumerable<FlatHexPoint> pathPoints = Algorithms.AStar(grid,
                                                             thisNPC.GetComponent<Character>().currentPositionCell,
                                                             fhp,
-                                                            PointCost,
+                                                            DistanceEstimate,
                                                             IsCellAccessible,
-                                                            AlwaysHeuristic);
+                                                            StepCost);
 
                         thisNPC.GetComponent<Character>().SetMoveCharacter(pathPoints);
 
@@ -111,16 +111,16 @@ public partial class GameGenerator : GridBehaviour<FlatHexPoint>
             if (IsCellAccessible(grid[playerPoint]))
             {
                 var path = Algorithms.AStar(grid, thisNPC.GetComponent<Character>().currentPositionCell, playerPoint,
-                                                    PointCost, IsCellAccessible,
-                                                    AlwaysHeuristic);
+                                                    DistanceEstimate, IsCellAccessible,
+                                                    StepCost);
                 if (path != null)
                 {
                     IEnumerable<FlatHexPoint> pathPoints = Algorithms.AStar(grid,
                                                         thisNPC.GetComponent<Character>().currentPositionCell,
                                                         playerPoint,
-                                                        PointCost,
+                                                        DistanceEstimate,
                                                         IsCellAccessible,
-                                                        AlwaysHeuristic);
+                                                        StepCost);
 
                     thisNPC.GetComponent<Character>().SetMoveCharacter(pathPoints);
 
@@ -143,17 +143,17 @@ public partial class GameGenerator : GridBehaviour<FlatHexPoint>
                 if (IsCellAccessible(grid[fhp]))
                 {
                     var path = Algorithms.AStar(grid, thisNPC.GetComponent<Character>().currentPositionCell, fhp,
-                                                    PointCost, IsCellAccessible,
-                                                    AlwaysHeuristic);
+                                                    DistanceEstimate, IsCellAccessible,
+                                                    StepCost);
                     if (path != null)
                     {
 
                         IEnumerable<FlatHexPoint> pathPoints = Algorithms.AStar(grid,
                                                             thisNPC.GetComponent<Character>().currentPositionCell,
                                                             fhp,
-                                                            PointCost,
+                                                            DistanceEstimate,
                                                             IsCellAccessible,
-                                                            AlwaysHeuristic);
+                                                            StepCost);
 
 
                         thisNPC.GetComponent<Character>().SetMoveCharacter(pathPoints);
@@ -188,16 +188,16 @@ public partial class GameGenerator : GridBehaviour<FlatHexPoint>
         if (IsCellAccessibleWithPlayerInIt(grid[playerPoint]))
         {
             var path = Algorithms.AStar(grid, thisNPC.GetComponent<Character>().currentPositionCell, playerPoint,
-                                                PointCost, IsCellAccessibleWithPlayerInIt,
-                                                AlwaysHeuristic);
+                                                DistanceEstimate, IsCellAccessibleWithPlayerInIt,
+                                                StepCost);
             if (path != null)
             {
                 IEnumerable<FlatHexPoint> pathPoints = Algorithms.AStar(grid,
                                                     thisNPC.GetComponent<Character>().currentPositionCell,
                                                     playerPoint,
-                                                    PointCost,
+                                                    DistanceEstimate,
                                                     IsCellAccessibleWithPlayerInIt,
-                                                    AlwaysHeuristic);
+                                                    StepCost);
 
                 thisNPC.GetComponent<Character>().SetMoveCharacter(pathPoints);
 
@@ -220,17 +220,17 @@ public partial class GameGenerator : GridBehaviour<FlatHexPoint>
                 if (IsCellAccessible(grid[fhp]))
                 {
                     var path = Algorithms.AStar(grid, thisNPC.GetComponent<Character>().currentPositionCell, fhp,
-                                                    PointCost, IsCellAccessible,
-                                                    AlwaysHeuristic);
+                                                    DistanceEstimate, IsCellAccessible,
+                                                    StepCost);
                     if (path != null)
                     {
 
                         IEnumerable<FlatHexPoint> pathPoints = Algorithms.AStar(grid,
                                                             thisNPC.GetComponent<Character>().currentPositionCell,
                                                             fhp,
-                                                            PointCost,
+                                                            DistanceEstimate,
                                                             IsCellAccessible,
-                                                            AlwaysHeuristic);
+                                                            StepCost);
 
                         thisNPC.GetComponent<Character>().SetMoveCharacter(pathPoints);
 
@@ -323,7 +323,7 @@ public partial class GameGenerator : GridBehaviour<FlatHexPoint>
     {
         // The grid cell is cast to Component to reach its WalkableNodeCell, which holds the
         // entrance, walkable, occupied and lava flags.
-        return ((Component)grid[thisPoint]).GetComponent<WalkableNodeCell>().isEntrance;
+        return grid[thisPoint].GetComponent<WalkableNodeCell>().isEntrance;
     }
 
     public bool NoEnemiesNPC()
@@ -366,8 +366,8 @@ public partial class GameGenerator : GridBehaviour<FlatHexPoint>
         // Lava and chests block this check, as they block the player, so the exit stays
         // reachable through the level layout.
         var path = Algorithms.AStar(grid, startingPoint, finalPoint,
-                                                        PointCost, IsCellAccessibleWithEntrance,
-                                                        AlwaysHeuristic);
+                                                        DistanceEstimate, IsCellAccessibleWithEntrance,
+                                                        StepCost);
         if (path != null)
         {
             return true;
@@ -466,14 +466,14 @@ public partial class GameGenerator : GridBehaviour<FlatHexPoint>
     {
         // This has the same rule as IsCellAccessible, but it takes a grid point rather than a
         // cell.
-        return ((Component)grid[thisPoint]).GetComponent<WalkableNodeCell>().isWalkable && ((Component)grid[thisPoint]).GetComponent<WalkableNodeCell>().isOcupied == false;
+        return grid[thisPoint].GetComponent<WalkableNodeCell>().isWalkable && grid[thisPoint].GetComponent<WalkableNodeCell>().isOcupied == false;
     }
 
     public int RealDistanceFromPoints(FlatHexPoint pointA, FlatHexPoint pointB)
     {
         // Every cell passes the GiveAlwaysTrue filter, so walls and occupied cells do not lengthen
         // the distance. The result is the grid-path length, not a walkable route.
-        var path = Algorithms.AStar(GetGrid(), pointA, pointB, PointCost, GiveAlwaysTrue , AlwaysHeuristic);      
+        var path = Algorithms.AStar(GetGrid(), pointA, pointB, DistanceEstimate, GiveAlwaysTrue , StepCost);      
         
         // The count includes both end points, so two adjacent cells give 2 and a cell measured
         // against itself gives 1 rather than 0.
@@ -488,27 +488,27 @@ public partial class GameGenerator : GridBehaviour<FlatHexPoint>
 
     public bool IsCellNotlava(SpriteCell cell)
     {
-        return ((Component)cell).GetComponent<WalkableNodeCell>().isLava == false;
+        return cell.GetComponent<WalkableNodeCell>().isLava == false;
     }
 
     public bool IsCellAccessible(SpriteCell cell)
     {
-        return ((Component)cell).GetComponent<WalkableNodeCell>().isWalkable  && ((Component)cell).GetComponent<WalkableNodeCell>().isOcupied == false;
+        return cell.GetComponent<WalkableNodeCell>().isWalkable  && cell.GetComponent<WalkableNodeCell>().isOcupied == false;
     }
 
     public bool IsCellAccessibleWithEntrance(SpriteCell cell)
     {
         // An entrance cell is accepted even when unwalkable or occupied, because || binds looser
         // than &&.
-        return ((Component)cell).GetComponent<WalkableNodeCell>().isWalkable && ((Component)cell).GetComponent<WalkableNodeCell>().isOcupied == false 
-            || ((Component)cell).GetComponent<WalkableNodeCell>().isEntrance;
+        return cell.GetComponent<WalkableNodeCell>().isWalkable && cell.GetComponent<WalkableNodeCell>().isOcupied == false 
+            || cell.GetComponent<WalkableNodeCell>().isEntrance;
     }
 
     public bool IsCellAccessibleWithPlayerInIt(SpriteCell cell)
     {
         // The player's own cell is let through even though it is occupied, so A* can end on the
         // hero. Every other occupied cell still blocks.
-        return ((Component)cell).GetComponent<WalkableNodeCell>().isWalkable && ((Component)cell).GetComponent<WalkableNodeCell>().isOcupied == false
-            || ((Component)cell).GetComponent<WalkableNodeCell>().myFlatHexPoint.Equals(Player1.GetComponent<Character>().currentPositionCell);
+        return cell.GetComponent<WalkableNodeCell>().isWalkable && cell.GetComponent<WalkableNodeCell>().isOcupied == false
+            || cell.GetComponent<WalkableNodeCell>().myFlatHexPoint.Equals(Player1.GetComponent<Character>().currentPositionCell);
     }
 }

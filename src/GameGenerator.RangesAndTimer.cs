@@ -32,7 +32,7 @@ public partial class GameGenerator : GridBehaviour<FlatHexPoint>
                 // Only a tile that is both lava and an entrance is refused. When that happens
                 // tempCell does not move, so every later pass retests the same tile and the rest
                 // of this ray adds nothing. The other five rays below follow the same rules.
-                if(!(((Component)GetGrid () [tempCell + FlatHexPoint.North]).GetComponent<WalkableNodeCell> ().isLava && ((Component)GetGrid () [tempCell + FlatHexPoint.North]).GetComponent<WalkableNodeCell> ().isEntrance)){
+                if(!(GetGrid () [tempCell + FlatHexPoint.North].GetComponent<WalkableNodeCell> ().isLava && GetGrid () [tempCell + FlatHexPoint.North].GetComponent<WalkableNodeCell> ().isEntrance)){
                     PlayerRangedListPoint.Add (tempCell + FlatHexPoint.North);
                     tempCell = tempCell + FlatHexPoint.North;
                 }
@@ -47,7 +47,7 @@ public partial class GameGenerator : GridBehaviour<FlatHexPoint>
         for (int i = 0; i < currentRadius; i++)
         {
             if (GetGrid ().Contains (tempCell + FlatHexPoint.NorthWest) && i > 0) {
-                if(!(((Component)GetGrid () [tempCell + FlatHexPoint.NorthWest]).GetComponent<WalkableNodeCell> ().isLava && ((Component)GetGrid () [tempCell + FlatHexPoint.NorthWest]).GetComponent<WalkableNodeCell> ().isEntrance)){
+                if(!(GetGrid () [tempCell + FlatHexPoint.NorthWest].GetComponent<WalkableNodeCell> ().isLava && GetGrid () [tempCell + FlatHexPoint.NorthWest].GetComponent<WalkableNodeCell> ().isEntrance)){
                     PlayerRangedListPoint.Add (tempCell + FlatHexPoint.NorthWest);
                     tempCell = tempCell + FlatHexPoint.NorthWest;
                 }
@@ -60,7 +60,7 @@ public partial class GameGenerator : GridBehaviour<FlatHexPoint>
         for (int i = 0; i < currentRadius; i++)
         {
             if (GetGrid ().Contains (tempCell + FlatHexPoint.NorthEast) && i > 0) {
-                if(!(((Component)GetGrid () [tempCell + FlatHexPoint.NorthEast]).GetComponent<WalkableNodeCell> ().isLava && ((Component)GetGrid () [tempCell + FlatHexPoint.NorthEast]).GetComponent<WalkableNodeCell> ().isEntrance)){
+                if(!(GetGrid () [tempCell + FlatHexPoint.NorthEast].GetComponent<WalkableNodeCell> ().isLava && GetGrid () [tempCell + FlatHexPoint.NorthEast].GetComponent<WalkableNodeCell> ().isEntrance)){
                     PlayerRangedListPoint.Add (tempCell + FlatHexPoint.NorthEast);
                     tempCell = tempCell + FlatHexPoint.NorthEast;
                 }
@@ -73,7 +73,7 @@ public partial class GameGenerator : GridBehaviour<FlatHexPoint>
         for (int i = 0; i < currentRadius; i++)
         {
             if (GetGrid ().Contains (tempCell + FlatHexPoint.South) && i > 0) {
-                if(!(((Component)GetGrid () [tempCell + FlatHexPoint.South]).GetComponent<WalkableNodeCell> ().isLava && ((Component)GetGrid () [tempCell + FlatHexPoint.South]).GetComponent<WalkableNodeCell> ().isEntrance)){
+                if(!(GetGrid () [tempCell + FlatHexPoint.South].GetComponent<WalkableNodeCell> ().isLava && GetGrid () [tempCell + FlatHexPoint.South].GetComponent<WalkableNodeCell> ().isEntrance)){
                     PlayerRangedListPoint.Add (tempCell + FlatHexPoint.South);
                     tempCell = tempCell + FlatHexPoint.South;
                 }
@@ -86,7 +86,7 @@ public partial class GameGenerator : GridBehaviour<FlatHexPoint>
         for (int i = 0; i < currentRadius; i++)
         {
             if (GetGrid ().Contains (tempCell + FlatHexPoint.SouthWest) && i > 0) {
-                if(!(((Component)GetGrid () [tempCell + FlatHexPoint.SouthWest]).GetComponent<WalkableNodeCell> ().isLava && ((Component)GetGrid () [tempCell + FlatHexPoint.SouthWest]).GetComponent<WalkableNodeCell> ().isEntrance)){
+                if(!(GetGrid () [tempCell + FlatHexPoint.SouthWest].GetComponent<WalkableNodeCell> ().isLava && GetGrid () [tempCell + FlatHexPoint.SouthWest].GetComponent<WalkableNodeCell> ().isEntrance)){
                     PlayerRangedListPoint.Add (tempCell + FlatHexPoint.SouthWest);
                     tempCell = tempCell + FlatHexPoint.SouthWest;
                 }
@@ -99,7 +99,7 @@ public partial class GameGenerator : GridBehaviour<FlatHexPoint>
         for (int i = 0; i < currentRadius; i++)
         {
             if (GetGrid ().Contains (tempCell + FlatHexPoint.SouthEast) && i > 0) {
-                if(!(((Component)GetGrid () [tempCell + FlatHexPoint.SouthEast]).GetComponent<WalkableNodeCell> ().isLava && ((Component)GetGrid () [tempCell + FlatHexPoint.SouthEast]).GetComponent<WalkableNodeCell> ().isEntrance)){
+                if(!(GetGrid () [tempCell + FlatHexPoint.SouthEast].GetComponent<WalkableNodeCell> ().isLava && GetGrid () [tempCell + FlatHexPoint.SouthEast].GetComponent<WalkableNodeCell> ().isEntrance)){
                     PlayerRangedListPoint.Add (tempCell + FlatHexPoint.SouthEast);
                     tempCell = tempCell + FlatHexPoint.SouthEast;
                 }
@@ -126,7 +126,7 @@ public partial class GameGenerator : GridBehaviour<FlatHexPoint>
         // The Contains check must come before the indexer and cell lookup, so offsets that fall
         // off the grid are skipped.
         if (GetGrid ().Contains (tempCell)) {
-            if(!((Component)GetGrid ()[tempCell]).GetComponent<WalkableNodeCell>().isLava && !HasEnemyInPointAndSpawned(tempCell)){
+            if(!GetGrid ()[tempCell].GetComponent<WalkableNodeCell>().isLava && !HasEnemyInPointAndSpawned(tempCell)){
                 PlayerRangedWarlockListPoint.Add (tempCell);
             }
         }
@@ -139,7 +139,7 @@ public partial class GameGenerator : GridBehaviour<FlatHexPoint>
         tempCell = tempCell + FlatHexPoint.South + FlatHexPoint.South + FlatHexPoint.South + FlatHexPoint.SouthWest;
 
         if (GetGrid ().Contains (tempCell)) {
-            if(!((Component)GetGrid ()[tempCell]).GetComponent<WalkableNodeCell>().isLava && !HasEnemyInPointAndSpawned(tempCell)){
+            if(!GetGrid ()[tempCell].GetComponent<WalkableNodeCell>().isLava && !HasEnemyInPointAndSpawned(tempCell)){
                 PlayerRangedWarlockListPoint.Add (tempCell);
             }
         }
@@ -150,7 +150,7 @@ public partial class GameGenerator : GridBehaviour<FlatHexPoint>
         tempCell = tempCell + FlatHexPoint.South + FlatHexPoint.South + FlatHexPoint.South + FlatHexPoint.SouthEast;
 
         if (GetGrid ().Contains (tempCell)) {
-            if(!((Component)GetGrid ()[tempCell]).GetComponent<WalkableNodeCell>().isLava && !HasEnemyInPointAndSpawned(tempCell)){
+            if(!GetGrid ()[tempCell].GetComponent<WalkableNodeCell>().isLava && !HasEnemyInPointAndSpawned(tempCell)){
                 PlayerRangedWarlockListPoint.Add (tempCell);
             }
         }
@@ -161,7 +161,7 @@ public partial class GameGenerator : GridBehaviour<FlatHexPoint>
         tempCell = tempCell + FlatHexPoint.South + FlatHexPoint.South + FlatHexPoint.SouthEast + FlatHexPoint.SouthEast +FlatHexPoint.SouthEast;
 
         if (GetGrid ().Contains (tempCell)) {
-            if(!((Component)GetGrid ()[tempCell]).GetComponent<WalkableNodeCell>().isLava && !HasEnemyInPointAndSpawned(tempCell)){
+            if(!GetGrid ()[tempCell].GetComponent<WalkableNodeCell>().isLava && !HasEnemyInPointAndSpawned(tempCell)){
                 PlayerRangedWarlockListPoint.Add (tempCell);
             }
         }
@@ -172,7 +172,7 @@ public partial class GameGenerator : GridBehaviour<FlatHexPoint>
         tempCell = tempCell + FlatHexPoint.South + FlatHexPoint.South + FlatHexPoint.SouthWest + FlatHexPoint.SouthWest + FlatHexPoint.SouthWest;
 
         if (GetGrid ().Contains (tempCell)) {
-            if(!((Component)GetGrid ()[tempCell]).GetComponent<WalkableNodeCell>().isLava && !HasEnemyInPointAndSpawned(tempCell)){
+            if(!GetGrid ()[tempCell].GetComponent<WalkableNodeCell>().isLava && !HasEnemyInPointAndSpawned(tempCell)){
                 PlayerRangedWarlockListPoint.Add (tempCell);
             }
         }
@@ -183,7 +183,7 @@ public partial class GameGenerator : GridBehaviour<FlatHexPoint>
         tempCell = tempCell + FlatHexPoint.South + FlatHexPoint.SouthWest + FlatHexPoint.SouthWest;
 
         if (GetGrid ().Contains (tempCell)) {
-            if(!((Component)GetGrid ()[tempCell]).GetComponent<WalkableNodeCell>().isLava && !HasEnemyInPointAndSpawned(tempCell)){
+            if(!GetGrid ()[tempCell].GetComponent<WalkableNodeCell>().isLava && !HasEnemyInPointAndSpawned(tempCell)){
                 PlayerRangedWarlockListPoint.Add (tempCell);
             }
         }
@@ -194,7 +194,7 @@ public partial class GameGenerator : GridBehaviour<FlatHexPoint>
         tempCell = tempCell + FlatHexPoint.South + FlatHexPoint.SouthEast + FlatHexPoint.SouthEast;
 
         if (GetGrid ().Contains (tempCell)) {
-            if(!((Component)GetGrid ()[tempCell]).GetComponent<WalkableNodeCell>().isLava && !HasEnemyInPointAndSpawned(tempCell)){
+            if(!GetGrid ()[tempCell].GetComponent<WalkableNodeCell>().isLava && !HasEnemyInPointAndSpawned(tempCell)){
                 PlayerRangedWarlockListPoint.Add (tempCell);
             }
         }
@@ -206,7 +206,7 @@ public partial class GameGenerator : GridBehaviour<FlatHexPoint>
         tempCell = tempCell + FlatHexPoint.SouthEast;
 
         if (GetGrid ().Contains (tempCell)) {
-            if(!((Component)GetGrid ()[tempCell]).GetComponent<WalkableNodeCell>().isLava && !HasEnemyInPointAndSpawned(tempCell)){
+            if(!GetGrid ()[tempCell].GetComponent<WalkableNodeCell>().isLava && !HasEnemyInPointAndSpawned(tempCell)){
                 PlayerRangedWarlockListPoint.Add (tempCell);
             }
         }
@@ -221,7 +221,7 @@ public partial class GameGenerator : GridBehaviour<FlatHexPoint>
         tempCell = tempCell + FlatHexPoint.SouthEast + FlatHexPoint.SouthEast + FlatHexPoint.SouthEast + FlatHexPoint.SouthEast;
 
         if (GetGrid ().Contains (tempCell)) {
-            if(!((Component)GetGrid ()[tempCell]).GetComponent<WalkableNodeCell>().isLava && !HasEnemyInPointAndSpawned(tempCell)){
+            if(!GetGrid ()[tempCell].GetComponent<WalkableNodeCell>().isLava && !HasEnemyInPointAndSpawned(tempCell)){
                 PlayerRangedWarlockListPoint.Add (tempCell);
             }
         }
@@ -232,7 +232,7 @@ public partial class GameGenerator : GridBehaviour<FlatHexPoint>
         tempCell = tempCell + FlatHexPoint.SouthWest;
 
         if (GetGrid ().Contains (tempCell)) {
-            if(!((Component)GetGrid ()[tempCell]).GetComponent<WalkableNodeCell>().isLava && !HasEnemyInPointAndSpawned(tempCell)){
+            if(!GetGrid ()[tempCell].GetComponent<WalkableNodeCell>().isLava && !HasEnemyInPointAndSpawned(tempCell)){
                 PlayerRangedWarlockListPoint.Add (tempCell);
             }
         }
@@ -244,7 +244,7 @@ public partial class GameGenerator : GridBehaviour<FlatHexPoint>
         tempCell = tempCell + FlatHexPoint.SouthWest + FlatHexPoint.SouthWest + FlatHexPoint.SouthWest + FlatHexPoint.SouthWest;
 
         if (GetGrid ().Contains (tempCell)) {
-            if(!((Component)GetGrid ()[tempCell]).GetComponent<WalkableNodeCell>().isLava && !HasEnemyInPointAndSpawned(tempCell)){
+            if(!GetGrid ()[tempCell].GetComponent<WalkableNodeCell>().isLava && !HasEnemyInPointAndSpawned(tempCell)){
                 PlayerRangedWarlockListPoint.Add (tempCell);
             }
         }
@@ -257,7 +257,7 @@ public partial class GameGenerator : GridBehaviour<FlatHexPoint>
         tempCell = tempCell + FlatHexPoint.SouthEast + FlatHexPoint.SouthEast + FlatHexPoint.SouthEast + FlatHexPoint.SouthEast + FlatHexPoint.North + FlatHexPoint.NorthEast ;
 
         if (GetGrid ().Contains (tempCell)) {
-            if(!((Component)GetGrid ()[tempCell]).GetComponent<WalkableNodeCell>().isLava && !HasEnemyInPointAndSpawned(tempCell)){
+            if(!GetGrid ()[tempCell].GetComponent<WalkableNodeCell>().isLava && !HasEnemyInPointAndSpawned(tempCell)){
                 PlayerRangedWarlockListPoint.Add (tempCell);
             }
         }
@@ -268,7 +268,7 @@ public partial class GameGenerator : GridBehaviour<FlatHexPoint>
         tempCell = tempCell + FlatHexPoint.SouthEast + FlatHexPoint.SouthEast + FlatHexPoint.SouthEast + FlatHexPoint.SouthEast + FlatHexPoint.North + FlatHexPoint.NorthWest ;
 
         if (GetGrid ().Contains (tempCell)) {
-            if(!((Component)GetGrid ()[tempCell]).GetComponent<WalkableNodeCell>().isLava && !HasEnemyInPointAndSpawned(tempCell)){
+            if(!GetGrid ()[tempCell].GetComponent<WalkableNodeCell>().isLava && !HasEnemyInPointAndSpawned(tempCell)){
                 PlayerRangedWarlockListPoint.Add (tempCell);
             }
         }
@@ -279,7 +279,7 @@ public partial class GameGenerator : GridBehaviour<FlatHexPoint>
         tempCell = tempCell + FlatHexPoint.SouthWest + FlatHexPoint.SouthWest + FlatHexPoint.SouthWest + FlatHexPoint.SouthWest + FlatHexPoint.North + FlatHexPoint.NorthEast ;
 
         if (GetGrid ().Contains (tempCell)) {
-            if(!((Component)GetGrid ()[tempCell]).GetComponent<WalkableNodeCell>().isLava && !HasEnemyInPointAndSpawned(tempCell)){
+            if(!GetGrid ()[tempCell].GetComponent<WalkableNodeCell>().isLava && !HasEnemyInPointAndSpawned(tempCell)){
                 PlayerRangedWarlockListPoint.Add (tempCell);
             }
         }
@@ -290,7 +290,7 @@ public partial class GameGenerator : GridBehaviour<FlatHexPoint>
         tempCell = tempCell + FlatHexPoint.SouthWest + FlatHexPoint.SouthWest + FlatHexPoint.SouthWest + FlatHexPoint.SouthWest + FlatHexPoint.North + FlatHexPoint.NorthWest ;
 
         if (GetGrid ().Contains (tempCell)) {
-            if(!((Component)GetGrid ()[tempCell]).GetComponent<WalkableNodeCell>().isLava && !HasEnemyInPointAndSpawned(tempCell)){
+            if(!GetGrid ()[tempCell].GetComponent<WalkableNodeCell>().isLava && !HasEnemyInPointAndSpawned(tempCell)){
                 PlayerRangedWarlockListPoint.Add (tempCell);
             }
         }
@@ -301,7 +301,7 @@ public partial class GameGenerator : GridBehaviour<FlatHexPoint>
         tempCell = tempCell + FlatHexPoint.NorthWest + FlatHexPoint.NorthWest;
 
         if (GetGrid ().Contains (tempCell)) {
-            if(!((Component)GetGrid ()[tempCell]).GetComponent<WalkableNodeCell>().isLava && !HasEnemyInPointAndSpawned(tempCell)){
+            if(!GetGrid ()[tempCell].GetComponent<WalkableNodeCell>().isLava && !HasEnemyInPointAndSpawned(tempCell)){
                 PlayerRangedWarlockListPoint.Add (tempCell);
             }
         }
@@ -312,7 +312,7 @@ public partial class GameGenerator : GridBehaviour<FlatHexPoint>
         tempCell = tempCell + FlatHexPoint.NorthWest + FlatHexPoint.NorthWest + FlatHexPoint.NorthWest + FlatHexPoint.North;
 
         if (GetGrid ().Contains (tempCell)) {
-            if(!((Component)GetGrid ()[tempCell]).GetComponent<WalkableNodeCell>().isLava && !HasEnemyInPointAndSpawned(tempCell)){
+            if(!GetGrid ()[tempCell].GetComponent<WalkableNodeCell>().isLava && !HasEnemyInPointAndSpawned(tempCell)){
                 PlayerRangedWarlockListPoint.Add (tempCell);
             }
         }
@@ -323,7 +323,7 @@ public partial class GameGenerator : GridBehaviour<FlatHexPoint>
         tempCell = tempCell + FlatHexPoint.NorthWest + FlatHexPoint.NorthWest + FlatHexPoint.NorthWest + FlatHexPoint.SouthWest;
 
         if (GetGrid ().Contains (tempCell)) {
-            if(!((Component)GetGrid ()[tempCell]).GetComponent<WalkableNodeCell>().isLava && !HasEnemyInPointAndSpawned(tempCell)){
+            if(!GetGrid ()[tempCell].GetComponent<WalkableNodeCell>().isLava && !HasEnemyInPointAndSpawned(tempCell)){
                 PlayerRangedWarlockListPoint.Add (tempCell);
             }
         }
@@ -334,7 +334,7 @@ public partial class GameGenerator : GridBehaviour<FlatHexPoint>
         tempCell = tempCell + FlatHexPoint.NorthEast + FlatHexPoint.NorthEast;
 
         if (GetGrid ().Contains (tempCell)) {
-            if(!((Component)GetGrid ()[tempCell]).GetComponent<WalkableNodeCell>().isLava && !HasEnemyInPointAndSpawned(tempCell)){
+            if(!GetGrid ()[tempCell].GetComponent<WalkableNodeCell>().isLava && !HasEnemyInPointAndSpawned(tempCell)){
                 PlayerRangedWarlockListPoint.Add (tempCell);
             }
         }
@@ -345,7 +345,7 @@ public partial class GameGenerator : GridBehaviour<FlatHexPoint>
         tempCell = tempCell + FlatHexPoint.NorthEast + FlatHexPoint.NorthEast + FlatHexPoint.NorthEast + FlatHexPoint.North;
 
         if (GetGrid ().Contains (tempCell)) {
-            if(!((Component)GetGrid ()[tempCell]).GetComponent<WalkableNodeCell>().isLava && !HasEnemyInPointAndSpawned(tempCell)){
+            if(!GetGrid ()[tempCell].GetComponent<WalkableNodeCell>().isLava && !HasEnemyInPointAndSpawned(tempCell)){
                 PlayerRangedWarlockListPoint.Add (tempCell);
             }
         }
@@ -355,7 +355,7 @@ public partial class GameGenerator : GridBehaviour<FlatHexPoint>
         tempCell = tempCell + FlatHexPoint.NorthEast + FlatHexPoint.NorthEast + FlatHexPoint.NorthEast + FlatHexPoint.SouthEast;
 
         if (GetGrid ().Contains (tempCell)) {
-            if(!((Component)GetGrid ()[tempCell]).GetComponent<WalkableNodeCell>().isLava && !HasEnemyInPointAndSpawned(tempCell)){
+            if(!GetGrid ()[tempCell].GetComponent<WalkableNodeCell>().isLava && !HasEnemyInPointAndSpawned(tempCell)){
                 PlayerRangedWarlockListPoint.Add (tempCell);
             }
         }
@@ -365,7 +365,7 @@ public partial class GameGenerator : GridBehaviour<FlatHexPoint>
         tempCell = tempCell + FlatHexPoint.North;
 
         if (GetGrid ().Contains (tempCell)) {
-            if(!((Component)GetGrid ()[tempCell]).GetComponent<WalkableNodeCell>().isLava && !HasEnemyInPointAndSpawned(tempCell)){
+            if(!GetGrid ()[tempCell].GetComponent<WalkableNodeCell>().isLava && !HasEnemyInPointAndSpawned(tempCell)){
                 PlayerRangedWarlockListPoint.Add (tempCell);
             }
         }
@@ -375,7 +375,7 @@ public partial class GameGenerator : GridBehaviour<FlatHexPoint>
         tempCell = tempCell + FlatHexPoint.North + FlatHexPoint.North + FlatHexPoint.NorthEast;
 
         if (GetGrid ().Contains (tempCell)) {
-            if(!((Component)GetGrid ()[tempCell]).GetComponent<WalkableNodeCell>().isLava && !HasEnemyInPointAndSpawned(tempCell)){
+            if(!GetGrid ()[tempCell].GetComponent<WalkableNodeCell>().isLava && !HasEnemyInPointAndSpawned(tempCell)){
                 PlayerRangedWarlockListPoint.Add (tempCell);
             }
         }
@@ -385,7 +385,7 @@ public partial class GameGenerator : GridBehaviour<FlatHexPoint>
         tempCell = tempCell + FlatHexPoint.North + FlatHexPoint.North + FlatHexPoint.NorthWest;
 
         if (GetGrid ().Contains (tempCell)) {
-            if(!((Component)GetGrid ()[tempCell]).GetComponent<WalkableNodeCell>().isLava && !HasEnemyInPointAndSpawned(tempCell)){
+            if(!GetGrid ()[tempCell].GetComponent<WalkableNodeCell>().isLava && !HasEnemyInPointAndSpawned(tempCell)){
                 PlayerRangedWarlockListPoint.Add (tempCell);
             }
         }
@@ -395,7 +395,7 @@ public partial class GameGenerator : GridBehaviour<FlatHexPoint>
         tempCell = tempCell + FlatHexPoint.North + FlatHexPoint.North + FlatHexPoint.North + FlatHexPoint.North;
 
         if (GetGrid ().Contains (tempCell)) {
-            if(!((Component)GetGrid ()[tempCell]).GetComponent<WalkableNodeCell>().isLava && !HasEnemyInPointAndSpawned(tempCell)){
+            if(!GetGrid ()[tempCell].GetComponent<WalkableNodeCell>().isLava && !HasEnemyInPointAndSpawned(tempCell)){
                 PlayerRangedWarlockListPoint.Add (tempCell);
             }
         }
@@ -407,7 +407,7 @@ public partial class GameGenerator : GridBehaviour<FlatHexPoint>
         tempCell = tempCell + FlatHexPoint.North + FlatHexPoint.North + FlatHexPoint.North + FlatHexPoint.North + FlatHexPoint.SouthWest  + FlatHexPoint.NorthWest;
 
         if (GetGrid ().Contains (tempCell)) {
-            if(!((Component)GetGrid ()[tempCell]).GetComponent<WalkableNodeCell>().isLava && !HasEnemyInPointAndSpawned(tempCell)){
+            if(!GetGrid ()[tempCell].GetComponent<WalkableNodeCell>().isLava && !HasEnemyInPointAndSpawned(tempCell)){
                 PlayerRangedWarlockListPoint.Add (tempCell);
             }
         }
@@ -417,7 +417,7 @@ public partial class GameGenerator : GridBehaviour<FlatHexPoint>
         tempCell = tempCell + FlatHexPoint.North + FlatHexPoint.North + FlatHexPoint.North + FlatHexPoint.North + FlatHexPoint.SouthEast + FlatHexPoint.NorthEast;
 
         if (GetGrid ().Contains (tempCell)) {
-            if(!((Component)GetGrid ()[tempCell]).GetComponent<WalkableNodeCell>().isLava && !HasEnemyInPointAndSpawned(tempCell)){
+            if(!GetGrid ()[tempCell].GetComponent<WalkableNodeCell>().isLava && !HasEnemyInPointAndSpawned(tempCell)){
                 PlayerRangedWarlockListPoint.Add (tempCell);
             }
         }

@@ -235,9 +235,9 @@ public partial class GameGenerator : GridBehaviour<FlatHexPoint> {
                 var targetCell = grid[thisPoint];
                 CancelPreviousMove();
 
-                IEnumerable<FlatHexPoint> point = Algorithms.AStar(grid, Player1.GetComponent<Character>().currentPositionCell, thisPoint, (p, q) => grid.FastDistance(p, q), IsCellAccessibleWithEntrance, (p, q) => grid.FastDistance(p, q));
+                IEnumerable<FlatHexPoint> pathPoints = Algorithms.AStar(grid, Player1.GetComponent<Character>().currentPositionCell, thisPoint, (p, q) => grid.FastDistance(p, q), IsCellAccessibleWithEntrance, (p, q) => grid.FastDistance(p, q));
                 
-                Player1.GetComponent<Character>().SetMoveCharacter(point);
+                Player1.GetComponent<Character>().SetMoveCharacter(pathPoints);
             }
         }
 
@@ -254,9 +254,9 @@ public partial class GameGenerator : GridBehaviour<FlatHexPoint> {
                 var targetCell = grid[thisPoint];
                 CancelPreviousMove();
 
-                IEnumerable<FlatHexPoint> point = Algorithms.AStar(grid, Player1.GetComponent<Character>().currentPositionCell, thisPoint, (p, q) => grid.FastDistance(p, q), IsCellAccessible, (p, q) => grid.FastDistance(p, q));
+                IEnumerable<FlatHexPoint> pathPoints = Algorithms.AStar(grid, Player1.GetComponent<Character>().currentPositionCell, thisPoint, (p, q) => grid.FastDistance(p, q), IsCellAccessible, (p, q) => grid.FastDistance(p, q));
                 
-                Player1.GetComponent<Character>().SetMoveCharacter(point);
+                Player1.GetComponent<Character>().SetMoveCharacter(pathPoints);
             }
         }
     }
@@ -272,10 +272,10 @@ public partial class GameGenerator : GridBehaviour<FlatHexPoint> {
                 var targetCell = grid[thisPoint];
                 CancelPreviousMove();
 
-                IEnumerable<FlatHexPoint> point = Algorithms.AStar(grid, Player1.GetComponent<Character>().currentPositionCell, thisPoint, (p, q) => grid.FastDistance(p, q), IsCellAccessibleWithChest, (p, q) => grid.FastDistance(p, q));
+                IEnumerable<FlatHexPoint> pathPoints = Algorithms.AStar(grid, Player1.GetComponent<Character>().currentPositionCell, thisPoint, (p, q) => grid.FastDistance(p, q), IsCellAccessibleWithChest, (p, q) => grid.FastDistance(p, q));
 
                 // ButLast drops the chest cell itself, so the player stops on the cell before it.
-                Player1.GetComponent<Character>().SetMoveCharacter(point.ButLast());
+                Player1.GetComponent<Character>().SetMoveCharacter(pathPoints.ButLast());
             }
         }
     }
@@ -605,9 +605,9 @@ public partial class GameGenerator : GridBehaviour<FlatHexPoint> {
 
             if (path != null) {
 
-                IEnumerable<FlatHexPoint> point = Algorithms.AStar(grid, thisNPC.GetComponent<Character>().currentPositionCell, whereToMove, (p, q) => grid.FastDistance(p, q), IsCellAccessibleWithPlayerInIt, (p, q) => grid.FastDistance(p, q));
+                IEnumerable<FlatHexPoint> pathPoints = Algorithms.AStar(grid, thisNPC.GetComponent<Character>().currentPositionCell, whereToMove, (p, q) => grid.FastDistance(p, q), IsCellAccessibleWithPlayerInIt, (p, q) => grid.FastDistance(p, q));
 
-                thisNPC.GetComponent<Character>().SetMoveCharacter(point);
+                thisNPC.GetComponent<Character>().SetMoveCharacter(pathPoints);
 
                 moved = true;
             }
@@ -633,9 +633,9 @@ public partial class GameGenerator : GridBehaviour<FlatHexPoint> {
 
                     if (path != null) {
 
-                        IEnumerable<FlatHexPoint> point = Algorithms.AStar(grid, thisNPC.GetComponent<Character>().currentPositionCell, possibleMovement, (p, q) => grid.FastDistance(p, q), IsCellAccessible, (p, q) => grid.FastDistance(p, q));
+                        IEnumerable<FlatHexPoint> pathPoints = Algorithms.AStar(grid, thisNPC.GetComponent<Character>().currentPositionCell, possibleMovement, (p, q) => grid.FastDistance(p, q), IsCellAccessible, (p, q) => grid.FastDistance(p, q));
 
-                        thisNPC.GetComponent<Character>().SetMoveCharacter(point);
+                        thisNPC.GetComponent<Character>().SetMoveCharacter(pathPoints);
 
                         moved = true;
 

@@ -248,7 +248,7 @@ public partial class GameManager : MonoBehaviour
         ButtonJump.transform.GetChild(1).gameObject.SetActive(true);
         // Always 1 here, because jumpCooldown equals defaultTimeInCooldown. The fill starts full
         // and shrinks as RefreshCooldowns counts down.
-        ButtonJump.transform.GetChild(1).gameObject.GetComponent<Image>().fillAmount = (float)jumpCooldown / defaultTimeInCooldown;
+        ButtonJump.transform.GetChild(1).gameObject.GetComponent<Image>().fillAmount = jumpCooldown / defaultTimeInCooldown;
         ButtonJump.transform.GetChild(2).gameObject.SetActive(true);
         ButtonJump.transform.GetChild(2).gameObject.GetComponent<Text>().text = string.Empty + jumpCooldown;
 
@@ -492,7 +492,7 @@ public partial class GameManager : MonoBehaviour
                 {
                     ButtonJump.transform.GetChild(1).gameObject.SetActive(true);
                     ButtonJump.transform.GetChild(2).gameObject.SetActive(true);
-                    ButtonJump.transform.GetChild(1).gameObject.GetComponent<Image>().fillAmount = (float)jumpCooldown / (float)defaultTimeInCooldown;
+                    ButtonJump.transform.GetChild(1).gameObject.GetComponent<Image>().fillAmount = jumpCooldown / defaultTimeInCooldown;
                     ButtonJump.transform.GetChild(2).gameObject.GetComponent<Text>().text = string.Empty + jumpCooldown;
                 }
             }
@@ -568,7 +568,7 @@ public partial class GameManager : MonoBehaviour
                 }
                 else
                 {
-                    ButtonJump.transform.GetChild(1).gameObject.GetComponent<Image>().fillAmount = (float)jumpCooldown / (float)defaultTimeInCooldown;
+                    ButtonJump.transform.GetChild(1).gameObject.GetComponent<Image>().fillAmount = jumpCooldown / defaultTimeInCooldown;
                     ButtonJump.transform.GetChild(2).gameObject.GetComponent<Text>().text = string.Empty + jumpCooldown;
                 }
             }
@@ -668,7 +668,7 @@ public partial class GameManager : MonoBehaviour
                 PlayerMessageTexts[i].GetComponent<TextMeshPro>().color = new Color(1, 1, 1, 1f);
                 PlayerMessageTexts[i].SetActive(true);
                 LeanTween.move(PlayerMessageTexts[i], PlayerMessageTexts[i].transform.position + new Vector3(0, 45, 0), 1f);
-                StartCoroutine(SetValue(PlayerMessageTexts[i], 1f));
+                StartCoroutine(FadeOutPlayerText(PlayerMessageTexts[i], 1f));
                 StartCoroutine(DisablePlayerText(PlayerMessageTexts[i]));
                 break;
             }
@@ -680,7 +680,7 @@ public partial class GameManager : MonoBehaviour
     /// is 0.75. The loop stops before t reaches fadeTime, so the last frame may be slightly above
     /// zero; DisablePlayerText hides it at the same 1 s mark.
     /// </summary>
-    IEnumerator SetValue(GameObject textToFade, float fadeTime)
+    IEnumerator FadeOutPlayerText(GameObject textToFade, float fadeTime)
     {
         float t = 0f;
         while (t < fadeTime)

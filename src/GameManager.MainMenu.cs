@@ -17,7 +17,7 @@ public partial class GameManager : MonoBehaviour
 		);
 	}
 
-	private void SetValues()
+	private void SetSkillPrices()
 	{
 		//0 = jump
 		//1 = knive
@@ -148,8 +148,8 @@ public partial class GameManager : MonoBehaviour
             AndroidJavaObject packageManager = ca.Call<AndroidJavaObject>("getPackageManager");  
         
             AndroidJavaObject appList = packageManager.Call<AndroidJavaObject>("getInstalledPackages", 0);  
-            int num = appList.Call<int>("size");  
-            for (int i = 0; i < num; i++)  
+            int packageCount = appList.Call<int>("size");  
+            for (int i = 0; i < packageCount; i++)  
             {  
                 AndroidJavaObject appInfo = appList.Call<AndroidJavaObject>("get", i);  
                 string packageNew = appInfo.Get<string>("packageName");  

@@ -525,9 +525,9 @@ public partial class GameManager : MonoBehaviour {
 		// Requires exactly one object tagged "generator" carrying a GameGenerator in the scene.
 		// Otherwise the lookup or GetComponent fails during Awake.
 		gameGenerator = GameObject.FindGameObjectWithTag("generator").GetComponent<GameGenerator>();
-		// SetValues runs before any saved state is read, so the loads below override whatever it
+		// SetSkillPrices runs before any saved state is read, so the loads below override whatever it
 		// sets.
-		SetValues();
+		SetSkillPrices();
 		Screen.fullScreen = true;
 		// Each save key is checked with ES2.Exists before loading. Loading a missing tag would
 		// fail, so a missing key is written with its default instead. The in-memory field then
