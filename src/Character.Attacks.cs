@@ -313,7 +313,7 @@ public partial class Character : MonoBehaviour
         }
         // The arrow is reused. Moving it back to the shooter origin before each shot keeps the
         // bezier starting point correct.
-        characterArrowShoot.transform.localPosition = (Vector3)new Vector2(0, 0);
+        characterArrowShoot.transform.localPosition = new Vector2(0, 0);
         int timeFactor = gameGenerator.RealDistanceFromPoints(currentPositionCell, targetNPC.GetComponent<Character>().currentPositionCell);
         Vector3 vectorToTarget = targetLocation - transform.position;
         // The shooter faces right when the target is at or to the right of it. A zero x difference

@@ -6,8 +6,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The rules behind the mended faults: options on a fresh install, the countdown, training counters, lava depth, the witch's move.</summary>
-public class FaultTests
+/// <summary>Rules the jobs rest on: options on a fresh install, the countdown, training counters, lava depth, the witch's move.</summary>
+public class RuleTests
 {
     static Play StartDungeon(Play play) => play.Do("click PressNewGame", "click PressRecommendTrainingNo", "click PressPlayNewGame", "wait 1",
         "click PressChooseLoadOutContinue", "wait 1", "click PressStartOnDungeon", "wait 1");
